@@ -106,8 +106,8 @@ namespace GardeTro.Classifieds
                      this.BoatId = (int)mdtblResponse.Rows[0]["IDProperty"];
                if(mdtblResponse.Rows[0]["ImageUrl"] != DBNull.Value)
                      this.PhotoImageUrl = (string)mdtblResponse.Rows[0]["ImageUrl"];
-               if(mdtblResponse.Rows[0]["AlternatText"] != DBNull.Value)
-                     this.PhotoAlternateText = (string)mdtblResponse.Rows[0]["AlternatText"];
+               if(mdtblResponse.Rows[0]["AlternateText"] != DBNull.Value)
+                     this.PhotoAlternateText = (string)mdtblResponse.Rows[0]["AlternateText"];
                if(mdtblResponse.Rows[0]["ImageData"] != DBNull.Value)
                      this.PhotoImageData = (byte[])mdtblResponse.Rows[0]["ImageData"];
                

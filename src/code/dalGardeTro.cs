@@ -1391,6 +1391,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("[ID] ");
                 msbSQLStatement.Append(",[IDArea] ");
                 msbSQLStatement.Append(",[ImageUrl] ");
+                msbSQLStatement.Append(",[ImageData] ");
                 msbSQLStatement.Append("FROM Banners ");
                 msbSQLStatement.Append("WHERE ");
                 msbSQLStatement.Append("Banners.[ID] = " + intBannersId + " ");
@@ -1717,7 +1718,9 @@ namespace GardeTro.DAL
             {
                 dbSQL.StartConnection();
 
-                mstrSqlStatement = "SELECT * FROM Boats ORDER BY ID";
+                mstrSqlStatement = "SELECT Boats.*, Contacts.[ID] AS 'ContactID', Contacts.[ContactFirstName], Contacts.[ContactLastName], Contacts.[DealerName], ";
+                mstrSqlStatement += "Contacts.[Address], Contacts.[City], Contacts.[State], Contacts.[ZIPCode], Contacts.[Telephone1], Contacts.[Telephone2], Contacts.[Email], Contacts.[Url] ";
+                mstrSqlStatement += "FROM Boats LEFT OUTER JOIN Contacts ON Contacts.ID = Boats.IDContact ORDER BY Boats.ID";
                 mdtblReturnTable = dbSQL.ExecuteSQLStatement(mstrSqlStatement);
 
                 return mdtblReturnTable;
@@ -2254,12 +2257,12 @@ namespace GardeTro.DAL
                 dbSQL.StartConnection();
 
                 msbSQLStatement.Append("SELECT ");
-                msbSQLStatement.Append("Boats.[ID], ");
+                msbSQLStatement.Append("Makes.[ID], ");
                 msbSQLStatement.Append("Makes.[Description] AS 'Description', ");
                 msbSQLStatement.Append("COUNT(Boats.[ID]) As 'BoatCount' ");
                 msbSQLStatement.Append("FROM Boats ");
                 msbSQLStatement.Append("LEFT OUTER JOIN Makes ON Makes.ID = Boats.IDMake ");
-                msbSQLStatement.Append("GROUP BY Makes.[Description] ");
+                msbSQLStatement.Append("GROUP BY Makes.[ID], Makes.[Description] ");
 
                 mdtblReturnTable = dbSQL.ExecuteSQLStatement(msbSQLStatement.ToString());
 
@@ -3169,8 +3172,10 @@ namespace GardeTro.DAL
 
                 msbSQLStatement.Append("SELECT ");
                 msbSQLStatement.Append("[ID] ");
-                msbSQLStatement.Append(",[IDBoat] ");
+                msbSQLStatement.Append(",[IDProperty] ");
                 msbSQLStatement.Append(",[ImageUrl] ");
+                msbSQLStatement.Append(",[AlternateText] ");
+                msbSQLStatement.Append(",[ImageData] ");
                 msbSQLStatement.Append("FROM Photos ");
                 msbSQLStatement.Append("WHERE ");
                 msbSQLStatement.Append("Photos.[ID] = " + intPhotoId + " ");
@@ -3210,7 +3215,7 @@ namespace GardeTro.DAL
                 dbSQL.StartConnection();
 
                 msbSQLStatement.Append("INSERT INTO Photos ");
-                msbSQLStatement.Append("( IDProduct ");
+                msbSQLStatement.Append("( IDProperty ");
                 msbSQLStatement.Append(",ImageUrl ");
                 msbSQLStatement.Append(",AlternateText ) ");
                 msbSQLStatement.Append("VALUES ");
@@ -3256,7 +3261,7 @@ namespace GardeTro.DAL
 
                 msbSQLStatement.Append("UPDATE Photos ");
                 msbSQLStatement.Append("SET ");
-                msbSQLStatement.Append("IDProduct = " + intProductID + " ");
+                msbSQLStatement.Append("IDProperty = " + intProductID + " ");
                 msbSQLStatement.Append(",ImageUrl ='" + SqlText(strImageUrl) + "' ");
                 msbSQLStatement.Append(",AlternateText = '" + SqlText(strAlternateText) + "' ");
                 msbSQLStatement.Append("WHERE ");

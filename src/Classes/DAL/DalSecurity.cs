@@ -247,7 +247,7 @@ namespace GardeTro.DAL
                 mintResponse = Convert.ToInt32(objFree.ExecuteNonQuery(msbSQLStatement.ToString()));
                 if (mintResponse == 0)
                     throw new ApplicationException();
-                mstrSqlStatement = "SELECT SCOPE_IDENTITY() ";
+                mstrSqlStatement = "SELECT @@IDENTITY ";
                 mintResponse = Convert.ToInt32( objFree.ExecuteScalar(mstrSqlStatement));
                 return mintResponse;
             }
@@ -506,7 +506,7 @@ namespace GardeTro.DAL
 
                 if (mintResponse > 0)
                 {
-                    objLogItem.SqlCreate("Privilege " + mintResponse + " Created", intActionUserId, LogType.Application);
+                    objFree.ExecuteNonQuery(objLogItem.SqlCreate("Privilege " + mintResponse + " Created", intActionUserId, LogType.Application));
                 }
 
                 return mintResponse;
@@ -688,7 +688,7 @@ namespace GardeTro.DAL
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strRoleName) + "')";
                 mintResponse = Convert.ToInt32(objFree.ExecuteScalar(mstrSqlStatement));
 
-                mstrSqlStatement = "SELECT SCOPE_IDENTITY()";
+                mstrSqlStatement = "SELECT @@IDENTITY";
                 mintResponse = Convert.ToInt32(objFree.ExecuteScalar(mstrSqlStatement));
 
                 if (mintResponse > 0)
@@ -847,7 +847,7 @@ namespace GardeTro.DAL
                 objFree.StartConnection();
                 mstrSqlStatement = "INSERT INTO tblLogs (fldMessage, fldActionUserId, fldDateTime, fldType) ";
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', ";
-                mstrSqlStatement = mstrSqlStatement + intActionUserID + ", to_date( '" + DateTime.Now + "', 'MM-DD-YYYY HH:MI:SS AM'), ";
+                mstrSqlStatement = mstrSqlStatement + intActionUserID + ", '" + DateTime.Now + "', ";
                 mstrSqlStatement = mstrSqlStatement + Convert.ToInt32(logType) + ") ";
                 mintResponse = objFree.ExecuteNonQuery(mstrSqlStatement.ToString());
                 if (mintResponse != 0)
@@ -878,8 +878,9 @@ namespace GardeTro.DAL
             free objFree = new free();
             try
             {
+                objFree.StartConnection();
                 mstrSqlStatement = "INSERT INTO tblLogs (fldMessage, fldDateTime, fldType) ";
-                mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', to_date( '" + DateTime.Now + "', 'MM-DD-YYYY HH:MI:SS AM'), ";
+                mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', '" + DateTime.Now + "', ";
                 mstrSqlStatement = mstrSqlStatement + Convert.ToInt32(logType) + ") ";
                 mintResponse = objFree.ExecuteNonQuery(mstrSqlStatement.ToString());
                 if (mintResponse != 0)

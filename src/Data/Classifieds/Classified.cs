@@ -320,7 +320,7 @@ namespace GardeTro.Classifieds
                         tmpData.Id = (int)row["ID"];
 
                         Photo rPhoto = new Photo();
-                        tmpData.PhotoList = rPhoto.ReturnList(Convert.ToInt32(tmpData.Id));
+                        tmpData.PhotoList = rPhoto.ClassifiedReturnList(intActionUserId, Convert.ToInt32(tmpData.Id));
                     }
 
                     if (row["ContactID"] != DBNull.Value) tmpData.ContactID = Convert.ToInt32(row["ContactID"]);

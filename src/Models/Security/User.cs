@@ -772,6 +772,7 @@ namespace GardeTro.Security
                     }
 
                     logItem.Create("USER LOGIN.", (int)Id, LogType.Users);
+                    UpdateLogInTime();
                     return LogInResponse.Success;
                 }
                 else

@@ -188,7 +188,7 @@ namespace GardeTro.Security
                 rsaCrypto = new RSACryptoServiceProvider(cspParam);
 
                 rsaCrypto.FromXmlString(strPublicKey);
-                byteValue = rsaCrypto.Decrypt(Encoding.Unicode.GetBytes(strValue), false);
+                byteValue = rsaCrypto.Decrypt(Convert.FromBase64String(strValue), false);
                 return Encoding.Unicode.GetString(byteValue);
             }
             catch (Exception ex)
@@ -223,7 +223,7 @@ namespace GardeTro.Security
 
                 rsaCrypto.FromXmlString(strPublicKey);
                 byteValue = rsaCrypto.Encrypt(Encoding.Unicode.GetBytes(strValue), false);
-                return Encoding.Unicode.GetString(byteValue);
+                return Convert.ToBase64String(byteValue);
             }
             catch (Exception ex)
             {

@@ -62,7 +62,7 @@ namespace GardeTro.Classifieds
 
 			try
 			{
-				mdtblResponse = objdalGardeTro.ServiceCategoriesRead(intBoatTypeId, intActionUserId);
+				mdtblResponse = objdalGardeTro.BoatTypeRead(intBoatTypeId, intActionUserId);
 
 				if(mdtblResponse.Rows.Count == 0)
 				{
