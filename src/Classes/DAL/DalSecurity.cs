@@ -114,6 +114,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("tblUsers.FLDACTIVE, ");
                 msbSQLStatement.Append("tblUsers.FLDROLEID, ");
                 msbSQLStatement.Append("tblUsers.FLDNAME, ");
+                msbSQLStatement.Append("tblUsers.FLDLASTNAME, ");
                 msbSQLStatement.Append("tblUsers.FLDPASSWORD, ");
                 msbSQLStatement.Append("tblUsers.FLDMAILINGADDRESS1, ");
                 msbSQLStatement.Append("tblUsers.FLDMAILINGADDRESS2, ");
