@@ -1,0 +1,159 @@
+using System;
+using System.Data;
+using System.Linq;
+using GardeTro.Common;
+using GardeTro.Log;
+using GardeTro.Security;
+using Xunit;
+
+namespace GardeTro.Tests
+{
+    public class UserTests
+    {
+        internal static User NewUser(Role role)
+        {
+            User user = new User { UserName = Db.Unique("skipper"), Password = "pw", Name = "Luis", LastName = "Rivera", Email = "luis@example.com", ActionUserId = 1, Role = role };
+            Assert.Equal(Response.Success, user.Create());
+            return user;
+        }
+
+        internal static User NewUser()
+        {
+            return NewUser(RoleTests.NewRole(PrivilegeTests.NewPrivilege()));
+        }
+
+        [Fact]
+        public void CreatedUserIsReadByIdByUserNameAndDemographics()
+        {
+            Role role = RoleTests.NewRole(PrivilegeTests.NewPrivilege());
+            User user = NewUser(role);
+
+            User byId = new User();
+            Assert.Equal(Response.Success, byId.Read((int)user.Id, 1));
+            Assert.Equal(user.UserName, byId.UserName);
+            Assert.Equal("Luis Rivera", byId.FullName);
+            Assert.Equal("A", byId.Active);
+            Assert.Equal(role.Description, byId.Role.Description);
+            User byName = new User();
+            Assert.Equal(Response.Success, byName.Read(user.UserName.ToUpperInvariant()));
+            Assert.Equal(user.Id, byName.Id);
+            Assert.Equal(Response.Success, byId.ReadDemographics((int)user.Id));
+            Assert.Equal("luis@example.com", byId.Email);
+        }
+
+        [Fact]
+        public void ListAndSearchShowActiveAndInactiveUsers()
+        {
+            User active = NewUser(), inactive = NewUser();
+            Assert.Equal(Response.Success, inactive.Activation(ActivationType.Deactivate, (int)inactive.Id, 1));
+
+            var list = new User().ReturnList(1);
+            Assert.Equal("Active", list.Single(u => u.Id == active.Id).Active);
+            Assert.Equal("Inactive", list.Single(u => u.Id == inactive.Id).Active);
+            DataTable found = new User().ReturnSearch(1, inactive.UserName.Substring(8));
+            Assert.Equal("Inactive", found.Rows.Cast<DataRow>().Single()["Active"]);
+
+            Assert.Equal(Response.Success, inactive.Activation(ActivationType.Activate, (int)inactive.Id, 1));
+            User read = new User();
+            Assert.Equal(Response.Success, read.Read((int)inactive.Id, 1));
+            Assert.Equal("A", read.Active);
+        }
+
+        [Fact]
+        public void UpdateChangesTheUserAndDeleteDropsItFromTheList()
+        {
+            User user = NewUser();
+            Role other = RoleTests.NewRole(PrivilegeTests.NewPrivilege());
+
+            user.Name = "Marta";
+            user.Email = "marta@example.com";
+            user.Role = other;
+            Assert.Equal(Response.Success, user.Update());
+            User read = new User();
+            Assert.Equal(Response.Success, read.Read((int)user.Id, 1));
+            Assert.Equal("Marta", read.Name);
+            Assert.Equal(other.Id, read.Role.Id);
+
+            Assert.Equal(Response.Success, user.Delete((int)user.Id, 1));
+            Assert.Equal(Response.Success, read.Read((int)user.Id, 1));
+            Assert.Equal("D", read.Active);
+            Assert.DoesNotContain(new User().ReturnList(1), u => u.Id == user.Id);
+        }
+
+        [Fact]
+        public void CreateWithAMissingFieldFailsWithItsMessage()
+        {
+            User user = new User { UserName = Db.Unique("nomail"), Password = "pw", Name = "Ana", Email = "", ActionUserId = 1, Role = new Role() };
+
+            Assert.Equal(Response.Failure, user.Create());
+            Assert.Contains("Failed to set one or more of the following Properties", user.ResponseMessage);
+        }
+    }
+
+    public class LogInTests
+    {
+        static User LoggingIn(User user, int? intTries)
+        {
+            return new User { UserName = user.UserName, Password = "pw", LogInTries = intTries };
+        }
+
+        [Fact]
+        public void SuccessMovesLastEnteredAndLogsTheLogIn()
+        {
+            User user = UserTests.NewUser();
+            Db.Execute("UPDATE tblUsers SET fldLastEntered = '" + DateTime.Now.AddDays(-10) + "' WHERE fldId = " + user.Id);
+
+            Assert.Equal(LogInResponse.Success, LoggingIn(user, 0).LogIn());
+
+            User read = new User();
+            Assert.Equal(Response.Success, read.Read((int)user.Id, 1));
+            Assert.True(read.LastEntered > DateTime.Now.AddMinutes(-5));
+            DataTable logs = Db.Query("SELECT fldType FROM tblLogs WHERE fldMessage = 'USER LOGIN.' AND fldActionUserId = " + user.Id);
+            Assert.Equal((int)LogType.Users, logs.Rows[0]["fldType"]);
+        }
+
+        [Fact]
+        public void UnknownUserNameIsNonExistent()
+        {
+            Assert.Equal(LogInResponse.NonExistent, new User { UserName = Db.Unique("nobody"), Password = "pw", LogInTries = 0 }.LogIn());
+        }
+
+        [Fact]
+        public void TooManyTriesLocksAndDeactivatesTheAccount()
+        {
+            User user = UserTests.NewUser();
+
+            Assert.Equal(LogInResponse.Locked, LoggingIn(user, 3).LogIn());
+
+            User read = new User();
+            Assert.Equal(Response.Success, read.Read((int)user.Id, 1));
+            Assert.Equal("I", read.Active);
+        }
+
+        [Fact]
+        public void LockedAccountIsLocked()
+        {
+            User user = UserTests.NewUser();
+            Db.Execute("UPDATE tblUsers SET fldActive = 'L' WHERE fldId = " + user.Id);
+
+            Assert.Equal(LogInResponse.Locked, LoggingIn(user, 0).LogIn());
+        }
+
+        [Fact]
+        public void AccountNotEnteredForLogInExpirationDaysIsExpired()
+        {
+            User user = UserTests.NewUser();
+            Db.Execute("UPDATE tblUsers SET fldLastEntered = '" + DateTime.Now.AddDays(-91) + "' WHERE fldId = " + user.Id);
+
+            Assert.Equal(LogInResponse.Expired, LoggingIn(user, 0).LogIn());
+        }
+
+        [Fact]
+        public void MissingUserNamePasswordOrTriesIsInsufficientData()
+        {
+            Assert.Equal(LogInResponse.InsufficientData, new User { UserName = "", Password = "pw", LogInTries = 0 }.LogIn());
+            Assert.Equal(LogInResponse.InsufficientData, new User { UserName = "skipper", Password = "", LogInTries = 0 }.LogIn());
+            Assert.Equal(LogInResponse.InsufficientData, new User { UserName = "skipper", Password = "pw" }.LogIn());
+        }
+    }
+}
