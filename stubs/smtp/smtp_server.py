@@ -11,6 +11,7 @@ import asyncio
 import os
 import ssl
 import sys
+import warnings
 
 from aiosmtpd.controller import Controller
 from aiosmtpd.handlers import Mailbox
@@ -25,13 +26,15 @@ def main():
     def authenticator(server, session, envelope, mechanism, auth_data):
         ok = (isinstance(auth_data, LoginPassword)
               and auth_data.login.decode() == user and auth_data.password.decode() == password)
-        return AuthResult(success=ok)
+        return AuthResult(success=ok, handled=False)  # handled=False: aiosmtpd answers 535 itself
 
     # Mono's SmtpClient offers only old TLS signature algorithms: allow them.
     context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
     context.load_cert_chain(cert, key)
     context.set_ciphers("DEFAULT@SECLEVEL=0")
-    context.minimum_version = ssl.TLSVersion.TLSv1
+    with warnings.catch_warnings():
+        warnings.simplefilter("ignore", DeprecationWarning)
+        context.minimum_version = ssl.TLSVersion.TLSv1
 
     plain = Controller(Mailbox(maildir), hostname="127.0.0.1", port=25)
     secure = Controller(Mailbox(maildir), hostname="127.0.0.1", port=587, tls_context=context,
