@@ -32,10 +32,13 @@ sealed class Session : IDisposable
         {
             while (ReadMessage(out int type, out int status, out byte[] payload))
             {
-                if ((status & 0x08) != 0 && mblnInTransaction) Execute("ROLLBACK", null);
-                if ((status & 0x08) != 0) mblnInTransaction = false;
                 var w = new TdsWriter();
-                if ((status & 0x08) != 0) w.EnvChange(18, new byte[] { 0 }, new byte[] { 0 });
+                if ((status & 0x08) != 0) // reset of a pooled connection: no transaction stays open behind it
+                {
+                    if (mblnInTransaction) Execute("ROLLBACK", null);
+                    mblnInTransaction = false;
+                    w.EnvChange(18, new byte[] { 0 }, new byte[] { 0 });
+                }
                 switch (type)
                 {
                     case 0x12: PreLogin(w); break;
@@ -134,8 +137,9 @@ sealed class Session : IDisposable
         string proc = nameLength == 0xFFFF ? (r.U16() == 10 ? "sp_executesql" : "") : Encoding.Unicode.GetString(r.Bytes(nameLength * 2));
         r.U16(); // option flags
         var parameters = new List<KeyValuePair<string, object>>();
-        while (!r.AtEnd && r.U8() is int nameLen)
+        while (!r.AtEnd)
         {
+            int nameLen = r.U8();
             if (nameLen == 0x80 || nameLen == 0xFF) break; // next RPC of a batch: SqlClient sends one
             string name = Encoding.Unicode.GetString(r.Bytes(nameLen * 2));
             int flags = r.U8();

@@ -162,7 +162,7 @@ static class TSql
             else if (t.Is("@@IDENTITY")) output.Add(Literal(lastIdentity));
             else if (t.Is("SCOPE_IDENTITY") && call) { output.Add(Literal(scopeIdentity)); i += 2; }
             else if (t.Is("NEWID") && call) { output.Add("lower(hex(randomblob(16)))"); i += 2; }
-            else if (t.Is("TOP") && i > 0 && (s[i - 1].Is("SELECT") || s[i - 1].Is("DISTINCT")) && i == IndexAfterSelect(s, i))
+            else if (t.Is("TOP") && i == IndexAfterSelect(s))
             {
                 bool paren = s[i + 1].Is("(");
                 limit = s[i + (paren ? 2 : 1)].Text;
@@ -180,7 +180,7 @@ static class TSql
     }
 
     // TOP belongs to the statement's own SELECT only (the first token, or after DISTINCT).
-    static int IndexAfterSelect(List<Tok> s, int i) => s[0].Is("SELECT") ? (s[1].Is("DISTINCT") ? 2 : 1) : -1;
+    static int IndexAfterSelect(List<Tok> s) => s[0].Is("SELECT") ? (s.Count > 1 && s[1].Is("DISTINCT") ? 2 : 1) : -1;
 
     // CREATE TABLE: IDENTITY(1,1) columns become SQLite's autoincrementing key (ids never reused),
     // text columns compare without regard to case, as SQL Server's default collation does.
@@ -250,7 +250,7 @@ static class TSql
         }
         if (group < 0 || from < 0) return null;
         var grouped = SplitTopLevel(s.GetRange(group + 2, end - group - 2)).Select(Key).ToList();
-        int start = IndexAfterSelect(s, 0);
+        int start = IndexAfterSelect(s);
         if (s[start].Is("TOP")) start += 2;
         foreach (List<Tok> item in SplitTopLevel(s.GetRange(start, from - start)))
         {
