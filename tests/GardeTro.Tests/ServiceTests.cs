@@ -55,7 +55,7 @@ namespace GardeTro.Tests
 
     public class ServiceTests
     {
-        internal static Service NewService(int intCategoryId, int intBannerId)
+        internal static Service NewService(int intCategoryId, int? intBannerId)
         {
             Service service = new Service
             {
@@ -73,7 +73,7 @@ namespace GardeTro.Tests
         public void ServiceIsCreatedReadWithItsCategoryListedUpdatedAndDeleted()
         {
             Category category = ServiceCategoryTests.NewCategory();
-            Service service = NewService((int)category.Id, 0);
+            Service service = NewService((int)category.Id, null);
 
             Service read = new Service();
             Assert.Equal(Response.Success, read.Read((int)service.Id, 1));
@@ -82,7 +82,6 @@ namespace GardeTro.Tests
             Assert.Null(read.BannerID);
 
             read.CompanyName = Db.Unique("Boatyard");
-            read.BannerID = 0;
             read.Actioneer = Actioneer.Application;
             Assert.Equal(Response.Success, read.Update());
             Assert.Equal(read.CompanyName, Service.ReturnList(1).Single(s => s.Id == service.Id).CompanyName);

@@ -589,7 +589,7 @@ namespace GardeTro.Services
 
                 mResponse = objDalGardeTro.ServiceCreate(this.CompanyName, (int)this.CategoryId, this.ContactFirstName,
                     this.ContactLastName, this.Address, this.City, this.State, this.ZIPCode, this.Telephone1,
-                    this.Telephone2, this.Email, this.Url, this.CompanyDescription, (int)this.BannerID, (int)this.Actioneer);
+                    this.Telephone2, this.Email, this.Url, this.CompanyDescription, this.BannerID ?? 0, (int)this.Actioneer);
                 if (mResponse == Response.Failure)
                 {
                     mstrResponseMessage += "GardeTro.ServiceCreate(string, string, string, string, string, string, string, " +
@@ -631,7 +631,7 @@ namespace GardeTro.Services
                 mResponse = objDalGardeTro.ServiceUpdate((int)this.Id, this.CompanyName, (int)this.CategoryId,
                     this.ContactFirstName, this.ContactLastName, this.Address, this.City, this.State,
                     this.ZIPCode, this.Telephone1, this.Telephone2, this.Email, this.Url, this.CompanyDescription,
-                    (int)this.BannerID, (int)this.Actioneer);
+                    this.BannerID ?? 0, (int)this.Actioneer);
                 if (mResponse == Response.Failure)
                 {
                     mstrResponseMessage += "GardeTro.ServiceUpdate(int, string, string, string, string, string, string, " +
