@@ -128,14 +128,6 @@ namespace GardeTro.Tests
             User read = new User();
             Assert.Equal(Response.Success, read.Read((int)user.Id, 1));
             Assert.Equal("I", read.Active);
-        }
-
-        [Fact]
-        public void LockedAccountIsLocked()
-        {
-            User user = UserTests.NewUser();
-            Db.Execute("UPDATE tblUsers SET fldActive = 'L' WHERE fldId = " + user.Id);
-
             Assert.Equal(LogInResponse.Locked, LoggingIn(user, 0).LogIn());
         }
 

@@ -758,7 +758,7 @@ namespace GardeTro.Security
                     }
 
                     //CHECK IF USER IS LOCKED//
-                    if (Active == "L")
+                    if (Active == "L" || Active == "I")
                     {
                         logItem.Create("LOGIN TRY WITH LOCKED ACCOUNT.", (int)Id, LogType.Users);
                         return LogInResponse.Locked;
