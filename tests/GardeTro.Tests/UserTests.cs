@@ -23,7 +23,7 @@ namespace GardeTro.Tests
         }
 
         [Fact]
-        public void CreatedUserIsReadByIdByUserNameAndDemographics()
+        public void CreatedUserIsReadByIdAndByUserName()
         {
             Role role = RoleTests.NewRole(PrivilegeTests.NewPrivilege());
             User user = NewUser(role);
@@ -37,8 +37,33 @@ namespace GardeTro.Tests
             User byName = new User();
             Assert.Equal(Response.Success, byName.Read(user.UserName.ToUpperInvariant()));
             Assert.Equal(user.Id, byName.Id);
-            Assert.Equal(Response.Success, byId.ReadDemographics((int)user.Id));
-            Assert.Equal("luis@example.com", byId.Email);
+        }
+
+        [Fact]
+        public void ReadDemographicsReadsTheRoleAndEveryDemographicColumn()
+        {
+            Role role = RoleTests.NewRole(PrivilegeTests.NewPrivilege());
+            User user = NewUser(role);
+            string strTown = Db.Unique("Culebra");
+            int intTownId = Db.Insert("INSERT INTO Municipalities (Name) VALUES ('" + strTown + "')");
+            Db.Execute("UPDATE tblUsers SET fldMailingAddress1 = 'PO Box 1', fldMailingAddress2 = 'Suite 2', fldMailingMunicipalityId = " + intTownId +
+                ", fldMailingZipCode = '00775', fldPhysicalAddress1 = '3 Bay St', fldPhysicalAddress2 = 'Apt 4', fldPhysicalZipCode = '00776', " +
+                "fldBirthDate = '1980-05-17', fldMainPhone = '787-555-0101', fldWorkPhone = '787-555-0102', fldMobilePhone = '787-555-0103', " +
+                "fldGender = 'M', fldComments = 'Keeps a sloop' WHERE fldId = " + user.Id);
+
+            User read = new User();
+            Assert.Equal(Response.Success, read.ReadDemographics((int)user.Id));
+
+            Assert.Equal(role.Description, read.Role.Description);
+            Assert.Equal("luis@example.com", read.Email);
+            Assert.Equal(new[] { "PO Box 1", "Suite 2", "00775", "3 Bay St", "Apt 4", "00776", "787-555-0101", "787-555-0102", "787-555-0103", "Keeps a sloop" },
+                new[] { read.MailingAddress1, read.MailingAddress2, read.MailingZipCode, read.PhysicalAddress1, read.PhysicalAddress2, read.PhysicalZipCode,
+                    read.MainPhone, read.WorkPhone, read.MobilePhone, read.Comments });
+            Assert.Equal(intTownId, read.MailingMunicipality.Id);
+            Assert.Equal(strTown, read.MailingMunicipality.Name);
+            Assert.Null(read.PhysicalMunicipality);
+            Assert.Equal(new DateTime(1980, 5, 17), read.BirthDate);
+            Assert.Equal('M', read.Gender);
         }
 
         [Fact]

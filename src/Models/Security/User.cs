@@ -355,7 +355,7 @@ namespace GardeTro.Security
         public Response ReadDemographics(int intUserId)
         {
             DalSecurity dalSecurity = new DalSecurity();
-
+            Role role = new Role();
 
             try
             {
@@ -389,11 +389,75 @@ namespace GardeTro.Security
                 {
                     Email = (string)mdtblResponse.Rows[0]["fldEmail"];
                 }
+                if (mdtblResponse.Rows[0]["fldMailingAddress1"] != System.DBNull.Value)
+                {
+                    MailingAddress1 = (string)mdtblResponse.Rows[0]["fldMailingAddress1"];
+                }
+                if (mdtblResponse.Rows[0]["fldMailingAddress2"] != System.DBNull.Value)
+                {
+                    MailingAddress2 = (string)mdtblResponse.Rows[0]["fldMailingAddress2"];
+                }
+                if (mdtblResponse.Rows[0]["fldMailingMunicipalityId"] != System.DBNull.Value)
+                {
+                    MailingMunicipality = new Municipalities();
+                    MailingMunicipality.Id = Convert.ToInt32(mdtblResponse.Rows[0]["fldMailingMunicipalityId"]);
+                    MailingMunicipality.Name = (string)mdtblResponse.Rows[0]["MailingMunicipalityName"];
+                }
+                if (mdtblResponse.Rows[0]["fldMailingZipCode"] != System.DBNull.Value)
+                {
+                    MailingZipCode = (string)mdtblResponse.Rows[0]["fldMailingZipCode"];
+                }
+                if (mdtblResponse.Rows[0]["fldPhysicalAddress1"] != System.DBNull.Value)
+                {
+                    PhysicalAddress1 = (string)mdtblResponse.Rows[0]["fldPhysicalAddress1"];
+                }
+                if (mdtblResponse.Rows[0]["fldPhysicalAddress2"] != System.DBNull.Value)
+                {
+                    PhysicalAddress2 = (string)mdtblResponse.Rows[0]["fldPhysicalAddress2"];
+                }
+                if (mdtblResponse.Rows[0]["fldPhysicalMunicipalityId"] != System.DBNull.Value)
+                {
+                    PhysicalMunicipality = new Municipalities();
+                    PhysicalMunicipality.Id = Convert.ToInt32(mdtblResponse.Rows[0]["fldPhysicalMunicipalityId"]);
+                    PhysicalMunicipality.Name = (string)mdtblResponse.Rows[0]["PhysicalMunicipalityName"];
+                }
+                if (mdtblResponse.Rows[0]["fldPhysicalZipCode"] != System.DBNull.Value)
+                {
+                    PhysicalZipCode = (string)mdtblResponse.Rows[0]["fldPhysicalZipCode"];
+                }
+                if (mdtblResponse.Rows[0]["fldBirthDate"] != System.DBNull.Value)
+                {
+                    BirthDate = (DateTime)mdtblResponse.Rows[0]["fldBirthDate"];
+                }
+                if (mdtblResponse.Rows[0]["fldMainPhone"] != System.DBNull.Value)
+                {
+                    MainPhone = (string)mdtblResponse.Rows[0]["fldMainPhone"];
+                }
+                if (mdtblResponse.Rows[0]["fldWorkPhone"] != System.DBNull.Value)
+                {
+                    WorkPhone = (string)mdtblResponse.Rows[0]["fldWorkPhone"];
+                }
+                if (mdtblResponse.Rows[0]["fldMobilePhone"] != System.DBNull.Value)
+                {
+                    MobilePhone = (string)mdtblResponse.Rows[0]["fldMobilePhone"];
+                }
+                if (mdtblResponse.Rows[0]["fldGender"] != System.DBNull.Value)
+                {
+                    Gender = Convert.ToChar(mdtblResponse.Rows[0]["fldGender"]);
+                }
+                if (mdtblResponse.Rows[0]["fldComments"] != System.DBNull.Value)
+                {
+                    Comments = (string)mdtblResponse.Rows[0]["fldComments"];
+                }
+
+                //READ ROLE//
+                mResponse = role.Read(Convert.ToInt32(mdtblResponse.Rows[0]["fldRoleId"]), (int)ActionUserId);
                 if (mResponse == Response.Failure)
                 {
                     mstrResponseMessage += "Role.Read(int, int) Failed. ";
                     return Response.Failure;
                 }
+                Role = role;
 
                 FullName = Name + " " + LastName;
 
