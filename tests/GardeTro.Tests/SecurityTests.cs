@@ -1,4 +1,3 @@
-using System.Security.Cryptography;
 using GardeTro.Security;
 using Xunit;
 
@@ -47,13 +46,11 @@ namespace GardeTro.Tests
             int intUserId = new System.Random().Next(100000, 900000);
 
             string strPublicKey = encryptor.CreateAsymmetricKey(intUserId, 1);
-            CspParameters cspParam = new CspParameters(1) { Flags = CspProviderFlags.UseMachineKeyStore, KeyNumber = intUserId, KeyContainerName = "GardeTro" };
-            string strKeyPair = new RSACryptoServiceProvider(cspParam).ToXmlString(true);
             string strCipher = encryptor.AsymmetricEncrypt("slip 14 code 4471", strPublicKey, intUserId, 1);
 
             Assert.Contains("<Modulus>", strPublicKey);
             Assert.DoesNotContain("<D>", strPublicKey);
-            Assert.Equal("slip 14 code 4471", encryptor.AsymmetricDecrypt(strCipher, strKeyPair, intUserId, 1));
+            Assert.Equal("slip 14 code 4471", encryptor.AsymmetricDecrypt(strCipher, strPublicKey, intUserId, 1));
             Assert.Equal("", encryptor.ResponseMessage);
         }
     }

@@ -187,7 +187,6 @@ namespace GardeTro.Security
 
                 rsaCrypto = new RSACryptoServiceProvider(cspParam);
 
-                rsaCrypto.FromXmlString(strPublicKey);
                 byteValue = rsaCrypto.Decrypt(Convert.FromBase64String(strValue), false);
                 return Encoding.Unicode.GetString(byteValue);
             }
