@@ -183,7 +183,8 @@ static class TSql
     static int IndexAfterSelect(List<Tok> s) => s[0].Is("SELECT") ? (s.Count > 1 && s[1].Is("DISTINCT") ? 2 : 1) : -1;
 
     // CREATE TABLE: IDENTITY(1,1) columns become SQLite's autoincrementing key (ids never reused),
-    // text columns compare without regard to case, as SQL Server's default collation does.
+    // text columns compare without regard to case, as SQL Server's default collation does,
+    // and date columns refuse what is not a date, as SQL Server's conversion does.
     static string TranslateCreateTable(List<Tok> s)
     {
         var output = new List<string>();
@@ -209,6 +210,7 @@ static class TSql
             {
                 col.Add(type + args);
                 if (type is "nvarchar" or "varchar" or "nchar" or "char" or "ntext" or "text") col.Add("COLLATE NOCASE");
+                if (type is "datetime" or "smalldatetime" or "date" or "datetime2") col.Add("CHECK (" + def[0].Text + " IS NULL OR datetime(" + def[0].Text + ") IS NOT NULL)");
             }
             for (; j < def.Count; j++)
             {

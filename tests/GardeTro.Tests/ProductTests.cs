@@ -74,5 +74,16 @@ namespace GardeTro.Tests
             Assert.Equal(Response.Success, dal.BulletinDelete(intId, 1));
             Assert.Equal(0, dal.BulletinRead(intId, 1).Rows.Count);
         }
+
+        [Fact]
+        public void BulletinWithADayFirstDateIsRefusedAndTheListStillWorks()
+        {
+            DalGardeTro dal = new DalGardeTro();
+            string strTitle = Db.Unique("Year-end bulletin");
+
+            Assert.Equal(Response.Failure, dal.BulletinCreate(strTitle, "31/12/2026", "dec.pdf", "dec.png", 1));
+
+            Assert.DoesNotContain(dal.BulletinReturnList(1).Rows.Cast<DataRow>(), r => (string)r["Title"] == strTitle);
+        }
     }
 }
