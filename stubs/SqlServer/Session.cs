@@ -277,7 +277,7 @@ sealed class Session : IDisposable
 
     // A column's declared type gives its SQL Server type; an expression's (SQLite names its storage class
     // in upper case) comes from its values.
-    static ColType TypeOf(string declared, List<object> values)
+    internal static ColType TypeOf(string declared, List<object> values)
     {
         if (!(declared is null or "INTEGER" or "REAL" or "TEXT" or "BLOB"))
             switch (declared.ToLowerInvariant())

@@ -210,7 +210,7 @@ static class TSql
             {
                 col.Add(type + args);
                 if (type is "nvarchar" or "varchar" or "nchar" or "char" or "ntext" or "text") col.Add("COLLATE NOCASE");
-                if (type is "datetime" or "smalldatetime" or "date" or "datetime2") col.Add("CHECK (" + def[0].Text + " IS NULL OR datetime(" + def[0].Text + ") IS NOT NULL)");
+                if (Session.TypeOf(type, null) == ColType.DateTime) col.Add("CHECK (" + def[0].Text + " IS NULL OR datetime(" + def[0].Text + ") IS NOT NULL)");
             }
             for (; j < def.Count; j++)
             {
