@@ -241,7 +241,8 @@ sealed class Session : IDisposable
         }
         catch (Exception e) when (e is SqliteException || e is InvalidOperationException || e is FormatException)
         {
-            if (e.Message.Contains("CHECK constraint failed")) w.Error("Conversion failed when converting date and/or time from character string.");
+            if (e.Message.Contains("CHECK constraint failed: length(")) w.Error("String or binary data would be truncated.");
+            else if (e.Message.Contains("CHECK constraint failed")) w.Error("Conversion failed when converting date and/or time from character string.");
             else w.Error(e is SqliteException se ? se.Message.Replace("SQLite Error " + se.SqliteErrorCode + ": ", "") : e.Message);
             return false;
         }

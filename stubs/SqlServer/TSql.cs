@@ -158,7 +158,10 @@ static class TSql
         {
             Tok t = s[i];
             bool call = i + 2 < s.Count && s[i + 1].Is("(") && s[i + 2].Is(")");
-            if (t.Kind == TokKind.Str) output.Add(Quote(NormalizeDate(t.Text)));
+            // text compared with CAST (x AS money) is converted to that number type first, as SQL Server does ('' is 0)
+            if (t.Kind == TokKind.Str && i >= 4 && s[i - 4].Is("AS") && s[i - 2].Is(")") && s[i - 1].Text is "<" or ">" or "=" or "<=" or ">=" or "<>"
+                && Session.TypeOf(s[i - 3].Text, null) is ColType.Int or ColType.BigInt or ColType.Float) output.Add("CAST(" + Quote(t.Text) + " AS " + s[i - 3].Text + ")");
+            else if (t.Kind == TokKind.Str) output.Add(Quote(NormalizeDate(t.Text)));
             else if (t.Is("@@IDENTITY")) output.Add(Literal(lastIdentity));
             else if (t.Is("SCOPE_IDENTITY") && call) { output.Add(Literal(scopeIdentity)); i += 2; }
             else if (t.Is("NEWID") && call) { output.Add("lower(hex(randomblob(16)))"); i += 2; }
@@ -184,7 +187,7 @@ static class TSql
 
     // CREATE TABLE: IDENTITY(1,1) columns become SQLite's autoincrementing key (ids never reused),
     // text columns compare without regard to case, as SQL Server's default collation does,
-    // and date columns refuse what is not a date, as SQL Server's conversion does.
+    // date columns refuse what is not a date, as SQL Server's conversion does, and text columns what is longer than they are.
     static string TranslateCreateTable(List<Tok> s)
     {
         var output = new List<string>();
@@ -210,6 +213,7 @@ static class TSql
             {
                 col.Add(type + args);
                 if (type is "nvarchar" or "varchar" or "nchar" or "char" or "ntext" or "text") col.Add("COLLATE NOCASE");
+                if (type.EndsWith("char") && args != "") col.Add("CHECK (length(" + def[0].Text + ") <= " + args.Trim('(', ')') + ")");
                 if (Session.TypeOf(type, null) == ColType.DateTime) col.Add("CHECK (" + def[0].Text + " IS NULL OR datetime(" + def[0].Text + ") IS NOT NULL)");
             }
             for (; j < def.Count; j++)
