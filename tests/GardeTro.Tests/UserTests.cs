@@ -144,6 +144,14 @@ namespace GardeTro.Tests
         }
 
         [Fact]
+        public void WrongPasswordIsIncorrectPassword()
+        {
+            User user = UserTests.NewUser();
+
+            Assert.Equal(LogInResponse.IncorrectPassword, new User { UserName = user.UserName, Password = "not pw", LogInTries = 0 }.LogIn());
+        }
+
+        [Fact]
         public void TooManyTriesLocksAndDeactivatesTheAccount()
         {
             User user = UserTests.NewUser();

@@ -797,6 +797,7 @@ namespace GardeTro.Security
                 if (mDirectoryResponse == Response.Success)
                 {
                     //CHECK USER NAME//
+                    string strPassword = Password;
                     mResponse = Read(UserName);
                     if (mResponse == Response.Failure)
                     {
@@ -826,6 +827,12 @@ namespace GardeTro.Security
                     {
                         logItem.Create("LOGIN TRY WITH LOCKED ACCOUNT.", (int)Id, LogType.Users);
                         return LogInResponse.Locked;
+                    }
+
+                    //CHECK PASSWORD//
+                    if (Password != strPassword)
+                    {
+                        return LogInResponse.IncorrectPassword;
                     }
 
                     //CHECK IF USER IS EXPIRED//
