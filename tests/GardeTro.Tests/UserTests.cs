@@ -103,6 +103,7 @@ namespace GardeTro.Tests
             Assert.Equal(Response.Success, read.Read((int)user.Id, 1));
             Assert.Equal("D", read.Active);
             Assert.DoesNotContain(new User().ReturnList(1), u => u.Id == user.Id);
+            Assert.Equal(LogInResponse.Locked, new User { UserName = user.UserName, Password = "pw", LogInTries = 0 }.LogIn());
         }
 
         [Fact]

@@ -823,7 +823,7 @@ namespace GardeTro.Security
                     }
 
                     //CHECK IF USER IS LOCKED//
-                    if (Active == "L" || Active == "I")
+                    if (Active == "L" || Active == "I" || Active == "D")
                     {
                         logItem.Create("LOGIN TRY WITH LOCKED ACCOUNT.", (int)Id, LogType.Users);
                         return LogInResponse.Locked;
