@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using GardeTro.Common;
+using GardeTro.DAL;
 using GardeTro.Log;
 using GardeTro.Security;
 using Xunit;
@@ -104,6 +105,16 @@ namespace GardeTro.Tests
             Assert.Equal("D", read.Active);
             Assert.DoesNotContain(new User().ReturnList(1), u => u.Id == user.Id);
             Assert.Equal(LogInResponse.Locked, new User { UserName = user.UserName, Password = "pw", LogInTries = 0 }.LogIn());
+        }
+
+        [Fact]
+        public void DalCreateThatTheDatabaseRefusesReturnsNoId()
+        {
+            DalSecurity dal = new DalSecurity();
+            int intRoleId = (int)RoleTests.NewRole(PrivilegeTests.NewPrivilege()).Id;
+
+            Assert.True(dal.UserCreate(Db.Unique("skipper"), "pw", "Luis", "Rivera", "luis@example.com", "A", intRoleId) > 0);
+            Assert.Equal(0, dal.UserCreate(new string('s', 51), "pw", "Luis", "Rivera", "luis@example.com", "A", intRoleId));
         }
 
         [Fact]

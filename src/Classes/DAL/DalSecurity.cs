@@ -252,9 +252,10 @@ namespace GardeTro.DAL
                 mintResponse = Convert.ToInt32( objFree.ExecuteScalar(mstrSqlStatement));
                 return mintResponse;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return mintResponse;
+                objLogItem.Create("Error: DalSecurity.UserCreate(string, string, string, string, string, string, int). " + ex.Message, LogType.Errors);
+                return 0;
             }
             finally
             {
@@ -515,7 +516,7 @@ namespace GardeTro.DAL
             catch (Exception ex)
             {
                 objLogItem.Create("Error: DalSecurity.PrivilegeCreate(string, int, string, int). " + ex.Message, intActionUserId, LogType.Errors);
-                return mintResponse;
+                return 0;
             }
             finally
             {
@@ -717,7 +718,7 @@ namespace GardeTro.DAL
             {
                 objLogItem.Create("Error: DalSecurity.RoleCreate(string, List<int>, int). " + ex.Message, intActionUserId, LogType.Errors);
                 objLogItem = null;
-                return mintResponse;
+                return 0;
             }
             finally
             {
