@@ -89,6 +89,13 @@ namespace GardeTro.Tests
             Assert.Equal(Response.Success, read.Read((int)role.Id, 1));
             Assert.Equal(role.Description, read.Description);
             Assert.Equal(new[] { second.Id }, read.Privileges.Select(p => p.Id));
+
+            read.Description = new string('d', 101);
+            read.Privileges = new List<Privilege> { first };
+            Assert.Equal(Response.Failure, read.Update());
+            Role kept = new Role();
+            Assert.Equal(Response.Success, kept.Read((int)role.Id, 1));
+            Assert.Equal(new[] { second.Id }, kept.Privileges.Select(p => p.Id));
         }
 
         [Fact]

@@ -743,7 +743,6 @@ namespace GardeTro.DAL
 
                 mstrSqlStatement = "DELETE FROM TBLPRIVILEGESROLES WHERE FLDROLEID=" + intRoleId + "";
                 mlstrSqlStatement.Add(mstrSqlStatement);
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
 
                 foreach (int printId in intPrivilegeIds)
                 {
