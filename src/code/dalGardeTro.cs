@@ -1160,7 +1160,8 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("WHERE ");
                 msbSQLStatement.Append("[BeginDate] >= '" + DateTime.Today + "' ");
                 msbSQLStatement.Append("OR ");
-                msbSQLStatement.Append("[EndDate] <= '" + DateTime.Today.Add(objTimeSpan) + "' "); 
+                msbSQLStatement.Append("([EndDate] >= '" + DateTime.Today + "' AND ");
+                msbSQLStatement.Append("[EndDate] <= '" + DateTime.Today.Add(objTimeSpan) + "') "); 
                 msbSQLStatement.Append("ORDER BY [BeginDate] ASC");
 
 

@@ -99,6 +99,7 @@ namespace GardeTro.Tests
             EventItem latest = NewEvent(DateTime.Today.AddYears(100), DateTime.Today.AddYears(100).AddDays(2));
             EventItem coming = NewEvent(DateTime.Today.AddDays(1), DateTime.Today.AddDays(60));
             EventItem running = NewEvent(DateTime.Today.AddDays(-30), DateTime.Today.AddDays(30));
+            EventItem past = NewEvent(DateTime.Today.AddDays(-30), DateTime.Today.AddDays(-20));
 
             Assert.Equal(latest.Id, EventItem.ReturnTopOne(1).Single().Id);
             DataTable dated = new EventItem().ReturnDateEvents(1);
@@ -106,6 +107,7 @@ namespace GardeTro.Tests
             Assert.Equal(DateTime.Today.AddDays(1).ToShortDateString(), row["BeginDate"]);
             Assert.Equal(new DateTime(1900, 1, 1, 10, 0, 0).ToShortTimeString(), row["BeginTime"]);
             Assert.DoesNotContain(dated.Rows.Cast<DataRow>(), r => (int)r["ID"] == running.Id);
+            Assert.DoesNotContain(dated.Rows.Cast<DataRow>(), r => (int)r["ID"] == past.Id);
 
             Assert.Equal(Response.Success, latest.Delete((int)latest.Id, 1));
         }
