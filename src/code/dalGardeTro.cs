@@ -1789,10 +1789,13 @@ namespace GardeTro.DAL
                     msbSQLStatement.Append("AND ");
                     msbSQLStatement.Append("Boats.[IDMake] = " + intMakeID + " ");
                 }
-                if (strPriceFrom != null || strPriceTo != null)
+                if (strPriceFrom != null)
                 {
                     msbSQLStatement.Append("AND ");
                     msbSQLStatement.Append("CAST (Boats.[Price] AS money) >= '" + SqlText(strPriceFrom) + "' ");
+                }
+                if (strPriceTo != null)
+                {
                     msbSQLStatement.Append("AND ");
                     msbSQLStatement.Append("CAST (Boats.[Price] AS money) <= '" + SqlText(strPriceTo) + "' ");
                 }

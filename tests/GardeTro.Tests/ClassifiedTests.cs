@@ -169,6 +169,7 @@ namespace GardeTro.Tests
 
             Assert.Equal(new[] { (int)small.Id, (int)middle.Id, (int)large.Id }, Ids(search.ReturnSearchByParameters(1, intMakeId, null, null, null)));
             Assert.Equal(new[] { (int)middle.Id }, Ids(search.ReturnSearchByParameters(1, intMakeId, "20000", "50000", null)));
+            Assert.Equal(new[] { (int)middle.Id, (int)large.Id }, Ids(search.ReturnSearchByParameters(1, intMakeId, "20000", null, null)));
             Assert.Equal(new[] { (int)middle.Id, (int)large.Id }, Ids(search.ReturnSearchByParameters(1, intMakeId, null, null, "30")));
             Assert.Equal(new[] { (int)small.Id, (int)middle.Id }, Ids(search.ReturnSearchByParameters(1, intMakeId, null, null, "20-35")));
             Assert.Equal("32", search.ReturnSearchByParameters(1, intMakeId, "20000", "50000", "0").Rows[0]["Length"]);
