@@ -90,6 +90,15 @@ namespace GardeTro.Tests
         }
 
         [Fact]
+        public void ServiceCreatesATypeWithoutAnActionUser()
+        {
+            BoatType type = new BoatType { Description = Db.Unique("Catamaran"), Actioneer = Actioneer.Service };
+
+            Assert.Equal(Response.Success, type.Create());
+            Assert.Contains(BoatType.ReturnList(1), t => t.Description == type.Description);
+        }
+
+        [Fact]
         public void DeleteCheckRefusesATypeThatABoatUses()
         {
             Classified boat = ClassifiedTests.NewClassified((int)MakeTests.NewMake().Id, "9000", "18");

@@ -155,7 +155,7 @@ namespace GardeTro.Classifieds
 			catch(Exception Ex)
 			{
 				LogItem li = new LogItem();
-				li.Create("Error: BoatType.Delete(int, int). " + Ex.Message, ActionUserId.Value, LogType.Errors);
+				li.Create("Error: BoatType.Delete(int, int). " + Ex.Message, intActionUserID, LogType.Errors);
 				li = null;
 
 				mstrResponseMessage += Ex.Message;
@@ -179,7 +179,7 @@ namespace GardeTro.Classifieds
 			catch(Exception Ex)
 			{
 				LogItem li = new LogItem();
-				li.Create("Error: BoatType.DeleteCheck(int, int). " + Ex.Message, ActionUserId.Value, LogType.Errors);
+				li.Create("Error: BoatType.DeleteCheck(int, int). " + Ex.Message, intActionUserID, LogType.Errors);
 				li = null;
 
 				mstrResponseMessage += Ex.Message;
@@ -202,7 +202,7 @@ namespace GardeTro.Classifieds
 				{
 					if (Actioneer == Actioneer.Service)
 					{
-						mResponse = Read(System.Convert.ToInt32(Id), ActionUserId.Value);
+						mResponse = Read(System.Convert.ToInt32(Id), System.Convert.ToInt32(ActionUserId));
 						
 						if(mResponse == Response.Success)
 						{
@@ -255,7 +255,7 @@ namespace GardeTro.Classifieds
 			catch(Exception Ex)
 			{
                 LogItem li = new LogItem();
-				li.Create("Error: BoatType.Create(). " + Ex.Message, ActionUserId.Value, LogType.Errors);
+				li.Create("Error: BoatType.Create(). " + Ex.Message, System.Convert.ToInt32(ActionUserId), LogType.Errors);
 				li = null;
 
 				mstrResponseMessage += Ex.Message;
@@ -319,7 +319,7 @@ namespace GardeTro.Classifieds
 			catch(Exception Ex)
 			{
 				LogItem li = new LogItem();
-				li.Create("Error: BoatType.Update(). " + Ex.Message, ActionUserId.Value, LogType.Errors);
+				li.Create("Error: BoatType.Update(). " + Ex.Message, System.Convert.ToInt32(ActionUserId), LogType.Errors);
 				li = null;
 
 				mstrResponseMessage += Ex.Message;
