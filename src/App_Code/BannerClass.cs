@@ -227,7 +227,7 @@ namespace GardeTro.Banners
 			 catch(Exception ex)//to catch how Delete method failed
 			 {
 				 LogItem li = new LogItem();
-				 li.Create("Error: Banner.Delete(int, int). " + ex.Message, (int)this.ActionUserId, LogType.Errors);
+				 li.Create("Error: Banner.Delete(int, int). " + ex.Message, intActionUserID, LogType.Errors);
 				 li = null;
 				 mstrResponseMessage += ex.Message;
 				 return Response.Failure;
@@ -251,7 +251,7 @@ namespace GardeTro.Banners
 			 catch(Exception ex)//to catch how Delete method failed
 			 {
 				 LogItem li = new LogItem();
-				 li.Create("Error: Banner.Delete(int, int). " + ex.Message, (int)this.ActionUserId, LogType.Errors);
+				 li.Create("Error: Banner.Delete(int, int). " + ex.Message, intActionUserID, LogType.Errors);
 				 li = null;
 				 mstrResponseMessage += ex.Message;
 				 return Response.Failure;

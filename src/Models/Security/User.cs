@@ -341,7 +341,7 @@ namespace GardeTro.Security
             catch (Exception ex)
             {
                 LogItem logItem = new LogItem();
-                logItem.Create("Error: User.Read(string). " + ex.Message, (int)ActionUserId, LogType.Errors);
+                logItem.Create("Error: User.Read(string). " + ex.Message, LogType.Errors);
                 logItem = null;
                 mstrResponseMessage += ex.Message;
                 return Response.Failure;
@@ -466,7 +466,7 @@ namespace GardeTro.Security
             catch (Exception ex)
             {
                 LogItem logItem = new LogItem();
-                logItem.Create("Error: User.Read(string). " + ex.Message, (int)ActionUserId, LogType.Errors);
+                logItem.Create("Error: User.Read(string). " + ex.Message, LogType.Errors);
                 logItem = null;
                 mstrResponseMessage += ex.Message;
                 return Response.Failure;
@@ -770,7 +770,7 @@ namespace GardeTro.Security
             catch (Exception ex)
             {
                 LogItem logItem = new LogItem();
-                logItem.Create("Error: User.Delete(int, int). " + ex.Message, (int)ActionUserId, LogType.Errors);
+                logItem.Create("Error: User.Delete(int, int). " + ex.Message, intActionUserID, LogType.Errors);
                 logItem = null;
                 mstrResponseMessage += ex.Message;
                 return Response.Failure;
