@@ -5,7 +5,7 @@
 set -u
 cd "$(dirname "$0")"
 export DOTNET_NOLOGO=1 DOTNET_CLI_TELEMETRY_OPTOUT=1
-# The code writes dates into SQL as DateTime.ToString(): runs use the invariant culture (month/day/year).
+# The tests write dates into their own SQL as DateTime.ToString(): runs use the invariant culture (month/day/year).
 export LANG=C.UTF-8 LC_ALL=C.UTF-8
 
 work=$(mktemp -d)

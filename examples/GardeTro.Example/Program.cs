@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using GardeTro.Classifieds;
 using GardeTro.Common;
 using GardeTro.Security;
@@ -15,8 +13,6 @@ class Program
 {
     static void Main(string[] args)
     {
-        // The code writes dates into its SQL as DateTime.ToString(): month/day/year, as SQL Server reads them.
-        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         string strTag = DateTime.Now.ToString("HHmmss");
 
         Make make = new Make { Description = "Bertram " + strTag, ActionUserId = 1, Actioneer = Actioneer.Application };

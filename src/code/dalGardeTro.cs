@@ -847,7 +847,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append(",[Content] ");
                 msbSQLStatement.Append("FROM News ");
                 msbSQLStatement.Append("WHERE ");
-                msbSQLStatement.Append("[NewsDate] <= '" + DateTime.Today.ToShortDateString() + "' ");
+                msbSQLStatement.Append("[NewsDate] <= '" + DateTime.Today.ToString("s") + "' ");
                 if (intNewsID != 0)
                 {
                     msbSQLStatement.Append("AND ");
@@ -899,8 +899,8 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("VALUES ");
                 msbSQLStatement.Append("( '" + SqlText(strTitle) + "', ");
                 msbSQLStatement.Append("'" + SqlText(strAuthor) + "', ");
-                msbSQLStatement.Append("'" + dteDate + "', ");
-                msbSQLStatement.Append("'" + dteTime + "', ");
+                msbSQLStatement.Append("'" + dteDate.ToString("s") + "', ");
+                msbSQLStatement.Append("'" + dteTime.ToString("s") + "', ");
                 msbSQLStatement.Append("'" + SqlText(strContent) + "' ) ");
 
                 SqlStatements.Add(msbSQLStatement.ToString());
@@ -945,8 +945,8 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("SET ");
                 msbSQLStatement.Append("[Title] = '" + SqlText(strTitle) + "' ");
                 msbSQLStatement.Append(",[Author] ='" + SqlText(strAuthor) + "' ");
-                msbSQLStatement.Append(",[NewsDate] = '" + dteDate + "' ");
-                msbSQLStatement.Append(",[NewsTime] = '" + dteTime + "' ");
+                msbSQLStatement.Append(",[NewsDate] = '" + dteDate.ToString("s") + "' ");
+                msbSQLStatement.Append(",[NewsTime] = '" + dteTime.ToString("s") + "' ");
                 msbSQLStatement.Append(",[Content] = '" + SqlText(strContent) + "' ");
                 msbSQLStatement.Append("WHERE ");
                 msbSQLStatement.Append("ID = " + intNewsID + " ");
@@ -1158,10 +1158,10 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append(",[Content] ");
                 msbSQLStatement.Append("FROM Events ");
                 msbSQLStatement.Append("WHERE ");
-                msbSQLStatement.Append("[BeginDate] >= '" + DateTime.Today + "' ");
+                msbSQLStatement.Append("[BeginDate] >= '" + DateTime.Today.ToString("s") + "' ");
                 msbSQLStatement.Append("OR ");
-                msbSQLStatement.Append("([EndDate] >= '" + DateTime.Today + "' AND ");
-                msbSQLStatement.Append("[EndDate] <= '" + DateTime.Today.Add(objTimeSpan) + "') "); 
+                msbSQLStatement.Append("([EndDate] >= '" + DateTime.Today.ToString("s") + "' AND ");
+                msbSQLStatement.Append("[EndDate] <= '" + DateTime.Today.Add(objTimeSpan).ToString("s") + "') "); 
                 msbSQLStatement.Append("ORDER BY [BeginDate] ASC");
 
 
@@ -1212,10 +1212,10 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append(" VALUES ");
                 msbSQLStatement.Append("( '" + SqlText(strTitle) + "', ");
                 msbSQLStatement.Append("'" + SqlText(strLocation) + "', ");
-                msbSQLStatement.Append("'" + dteStartDate + "', ");
-                msbSQLStatement.Append("'" + dteStartTime + "', ");
-                msbSQLStatement.Append("'" + dteEndDate + "', ");
-                msbSQLStatement.Append("'" + dteEndTime + "', ");
+                msbSQLStatement.Append("'" + dteStartDate.ToString("s") + "', ");
+                msbSQLStatement.Append("'" + dteStartTime.ToString("s") + "', ");
+                msbSQLStatement.Append("'" + dteEndDate.ToString("s") + "', ");
+                msbSQLStatement.Append("'" + dteEndTime.ToString("s") + "', ");
                 msbSQLStatement.Append("'" + SqlText(strMoreInfo) + "', ");
                 msbSQLStatement.Append("'" + SqlText(strContent) + "' ) ");
                
@@ -1263,10 +1263,10 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("SET ");
                 msbSQLStatement.Append("[Title] = '" + SqlText(strTitle) + "' ");
                 msbSQLStatement.Append(",[Location] ='" + SqlText(strLocation) + "' ");
-                msbSQLStatement.Append(",[BeginDate] = '" + dteStartDate + "' ");
-                msbSQLStatement.Append(",[BeginTime] = '" + dteStartTime + "' ");
-                msbSQLStatement.Append(",[EndDate] = '" + dteEndDate + "' ");
-                msbSQLStatement.Append(",[EndTime] = '" + dteEndTime + "' ");
+                msbSQLStatement.Append(",[BeginDate] = '" + dteStartDate.ToString("s") + "' ");
+                msbSQLStatement.Append(",[BeginTime] = '" + dteStartTime.ToString("s") + "' ");
+                msbSQLStatement.Append(",[EndDate] = '" + dteEndDate.ToString("s") + "' ");
+                msbSQLStatement.Append(",[EndTime] = '" + dteEndTime.ToString("s") + "' ");
                 msbSQLStatement.Append(",[MoreInfo] = '" + SqlText(strMoreInfo) + "' ");
                 msbSQLStatement.Append(",[Content] = '" + SqlText(strContent) + "' ");
                 msbSQLStatement.Append("WHERE ");
@@ -2035,7 +2035,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append(", '" + SqlText(strBeamIn) + "'");
                 msbSQLStatement.Append(", '" + SqlText(strPrice) + "'");
                 msbSQLStatement.Append(", '" + SqlText(strDescription) + "'");
-                msbSQLStatement.Append(", '" + DateTime.Now + "'");
+                msbSQLStatement.Append(", '" + DateTime.Now.ToString("s") + "'");
                 msbSQLStatement.Append(", '" + SqlText(strOtherType) + "'");
                 msbSQLStatement.Append(")");
                 msbSQLStatement.Append(" SELECT @@IDENTITY; ");

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using GardeTro.Common;
 using GardeTro.DAL;
 using GardeTro.DAL.Connection;
@@ -81,13 +83,18 @@ namespace GardeTro.Tests
             string strMessage = Db.Unique("it's logged");
             DbSQLFunctions db = new DbSQLFunctions();
             db.StartConnection();
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE"); // day first: 11.12.2026
+            string strInsert = new LogItem().SqlCreate(strMessage, 7, LogType.Users);
+            Thread.CurrentThread.CurrentCulture = culture;
 
-            Assert.True(db.ExecuteTransaction(new List<string> { new LogItem().SqlCreate(strMessage, 7, LogType.Users) }));
+            Assert.True(db.ExecuteTransaction(new List<string> { strInsert }));
             db.FinalizeConnection();
 
             DataRow row = Db.Query("SELECT * FROM tblLogs WHERE fldMessage = '" + strMessage.Replace("'", "''") + "'").Rows[0];
             Assert.Equal(7, row["fldActionUserId"]);
             Assert.Equal((int)LogType.Users, row["fldType"]);
+            Assert.True((DateTime)row["fldDateTime"] > DateTime.Now.AddMinutes(-5));
         }
     }
 

@@ -78,7 +78,7 @@ namespace GardeTro.Log
                 mLogType = LogType;
 
                 strInsert = "INSERT INTO tblLogs (fldMessage, fldActionUserId, fldDateTime, fldType) ";
-                strInsert += "VALUES ('" + (mstrMessage ?? "").Replace("'", "''") + "', " + ActionUserId + ", '" + DateTime.Now + "', " + Convert.ToInt32(mLogType) + ")";
+                strInsert += "VALUES ('" + (mstrMessage ?? "").Replace("'", "''") + "', " + ActionUserId + ", '" + DateTime.Now.ToString("s") + "', " + Convert.ToInt32(mLogType) + ")";
                 
                 return strInsert;
             }

@@ -244,7 +244,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("'" + EscapeSql(strEmail) + "', ");
                 msbSQLStatement.Append("'" + EscapeSql(strActive) + "', ");
                 msbSQLStatement.Append(intRoleId + ", ");
-                msbSQLStatement.Append("'" + DateTime.Now + "' ) ");
+                msbSQLStatement.Append("'" + DateTime.Now.ToString("s") + "' ) ");
                 mintResponse = Convert.ToInt32(objFree.ExecuteNonQuery(msbSQLStatement.ToString()));
                 if (mintResponse == 0)
                     throw new ApplicationException();
@@ -318,7 +318,7 @@ namespace GardeTro.DAL
                 objFree.StartConnection();
                 msbSQLStatement.Append("UPDATE TBLUSERS SET FLDACTIVE='" + EscapeSql(strActive) + "', ");
                 msbSQLStatement.Append("FLDACTIONUSERID=" + intActionUserId.ToString() + ", ");
-                msbSQLStatement.Append("FLDACTIONDATE= '" + DateTime.Now + "', ");
+                msbSQLStatement.Append("FLDACTIONDATE= '" + DateTime.Now.ToString("s") + "', ");
                 msbSQLStatement.Append("FLDACTIONTYPE= " + Convert.ToInt32(ActionType.Created) + " ");
                 msbSQLStatement.Append("WHERE FLDID=" + intUserId.ToString());
                 mlstrSqlStatement.Add(msbSQLStatement.ToString());
@@ -399,7 +399,7 @@ namespace GardeTro.DAL
             try
             {
                 objFree.StartConnection();
-                mstrSqlStatement = "UPDATE TBLUSERS SET FLDLASTENTERED= '" + DateTime.Now + "' ";
+                mstrSqlStatement = "UPDATE TBLUSERS SET FLDLASTENTERED= '" + DateTime.Now.ToString("s") + "' ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intUserId.ToString();
                 mlstrSqlStatement.Add(mstrSqlStatement);
                 mlstrSqlStatement.Add(objLogItem.SqlCreate("User " + intUserId.ToString() + " Updated", intActionUserId, LogType.Application));
@@ -848,7 +848,7 @@ namespace GardeTro.DAL
                 objFree.StartConnection();
                 mstrSqlStatement = "INSERT INTO tblLogs (fldMessage, fldActionUserId, fldDateTime, fldType) ";
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', ";
-                mstrSqlStatement = mstrSqlStatement + intActionUserID + ", '" + DateTime.Now + "', ";
+                mstrSqlStatement = mstrSqlStatement + intActionUserID + ", '" + DateTime.Now.ToString("s") + "', ";
                 mstrSqlStatement = mstrSqlStatement + Convert.ToInt32(logType) + ") ";
                 mintResponse = objFree.ExecuteNonQuery(mstrSqlStatement.ToString());
                 if (mintResponse != 0)
@@ -881,7 +881,7 @@ namespace GardeTro.DAL
             {
                 objFree.StartConnection();
                 mstrSqlStatement = "INSERT INTO tblLogs (fldMessage, fldDateTime, fldType) ";
-                mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', '" + DateTime.Now + "', ";
+                mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', '" + DateTime.Now.ToString("s") + "', ";
                 mstrSqlStatement = mstrSqlStatement + Convert.ToInt32(logType) + ") ";
                 mintResponse = objFree.ExecuteNonQuery(mstrSqlStatement.ToString());
                 if (mintResponse != 0)
