@@ -182,8 +182,8 @@ namespace GardeTro.Security
             {
                 ActionUserId = intActionUserId;
                 cspParam.Flags = CspProviderFlags.UseMachineKeyStore;
-                cspParam.KeyNumber = intUserId;
-                cspParam.KeyContainerName = "GardeTro";
+                cspParam.KeyNumber = (int)KeyNumber.Exchange;
+                cspParam.KeyContainerName = "GardeTro" + intUserId;
 
                 rsaCrypto = new RSACryptoServiceProvider(cspParam);
 
@@ -247,8 +247,8 @@ namespace GardeTro.Security
             try
             {
                 cspPara.Flags = CspProviderFlags.UseMachineKeyStore;
-                cspPara.KeyNumber = intUserId;
-                cspPara.KeyContainerName = "GardeTro";
+                cspPara.KeyNumber = (int)KeyNumber.Exchange;
+                cspPara.KeyContainerName = "GardeTro" + intUserId;
 
                 objCryptoService = new RSACryptoServiceProvider(cspPara);
                
