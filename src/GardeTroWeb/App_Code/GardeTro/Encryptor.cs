@@ -218,8 +218,6 @@ namespace GardeTro.Security
                 cspParam.KeyNumber = intUserId;
                 cspParam.KeyContainerName = "GardeTro";
 
-                rsaCrypto = new RSACryptoServiceProvider(cspParam);
-
                 rsaCrypto.FromXmlString(strPublicKey);
                 byteValue = rsaCrypto.Encrypt(Encoding.Unicode.GetBytes(strValue), false);
                 return Convert.ToBase64String(byteValue);
