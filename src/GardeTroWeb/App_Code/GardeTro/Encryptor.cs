@@ -208,15 +208,11 @@ namespace GardeTro.Security
         public string AsymmetricEncrypt(string strValue, string strPublicKey, int intUserId, int intActionUserId)
         {
             byte[] byteValue;
-            CspParameters cspParam = new CspParameters(1);
             RSACryptoServiceProvider rsaCrypto = new RSACryptoServiceProvider();
 
             try
             {
                 ActionUserId = intActionUserId;
-                cspParam.Flags = CspProviderFlags.UseMachineKeyStore;
-                cspParam.KeyNumber = intUserId;
-                cspParam.KeyContainerName = "GardeTro";
 
                 rsaCrypto.FromXmlString(strPublicKey);
                 byteValue = rsaCrypto.Encrypt(Encoding.Unicode.GetBytes(strValue), false);
