@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data;
-using free = GardeTro.DAL.Connection.DbSQLFunctions;
+using GardeTro.DAL.Connection;
 using GardeTro.Log;
 using GardeTro.Common;
 
@@ -27,11 +27,11 @@ namespace GardeTro.DAL
         /// </summary>
         public DataTable UserRead(int intUserId, int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             msbSQLStatement = new StringBuilder();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 msbSQLStatement.Append("SELECT tblUsers.FLDID, ");
                 msbSQLStatement.Append("tblUsers.FLDUSERNAME, ");
                 msbSQLStatement.Append("tblUsers.FLDEMAIL, ");
@@ -43,7 +43,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("tblUsers.FLDLASTNAME ");
                 msbSQLStatement.Append("FROM TBLUSERS ");
                 msbSQLStatement.Append("WHERE tblUsers.[fldId]= " + intUserId.ToString() + " ");
-                mdtblReturnTable = objFree.ExecuteSQLStatement(msbSQLStatement.ToString());
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(msbSQLStatement.ToString());
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -55,8 +55,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
 
@@ -65,11 +65,11 @@ namespace GardeTro.DAL
         /// </summary>
         public DataTable UserRead(string strUserName)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             msbSQLStatement = new StringBuilder();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 msbSQLStatement.Append("SELECT tblUsers.FLDID, ");
                 msbSQLStatement.Append("tblUsers.FLDUSERNAME, ");
                 msbSQLStatement.Append("tblUsers.FLDEMAIL, ");
@@ -81,7 +81,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("tblUsers.FLDLASTNAME ");
                 msbSQLStatement.Append("FROM TBLUSERS ");
                 msbSQLStatement.Append("WHERE FLDUSERNAME= '" + EscapeSql(strUserName) + "' ");
-                mdtblReturnTable = objFree.ExecuteSQLStatement(msbSQLStatement.ToString());
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(msbSQLStatement.ToString());
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -93,8 +93,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
 
@@ -103,11 +103,11 @@ namespace GardeTro.DAL
         /// </summary>
         public DataTable UserReadDemographics(int intUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             msbSQLStatement = new StringBuilder();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 msbSQLStatement.Append("SELECT tblUsers.FLDID, ");
                 msbSQLStatement.Append("tblUsers.FLDUSERNAME, ");
                 msbSQLStatement.Append("tblUsers.FLDLASTENTERED, ");
@@ -144,7 +144,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("LEFT OUTER JOIN Municipalities AS Mun2 ON ");
                 msbSQLStatement.Append("tblUsers.[fldPhysicalMunicipalityId] = Mun2.Id ");
                 msbSQLStatement.Append("WHERE tblUsers.[fldId]= " + intUserId.ToString() + " ");
-                mdtblReturnTable = objFree.ExecuteSQLStatement(msbSQLStatement.ToString());
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(msbSQLStatement.ToString());
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -156,19 +156,19 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
 
         public DataTable UserReadList(int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "SELECT * FROM TBLUSERS WHERE FLDACTIVE <> 'D'";
-                mdtblReturnTable = objFree.ExecuteSQLStatement(mstrSqlStatement);
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(mstrSqlStatement);
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -180,18 +180,18 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
 
         public DataTable UserReturnSearch(int intActionUserId, string strUserName)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             msbSQLStatement = new StringBuilder();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
 
                 mstrSqlStatement = "SELECT * FROM TBLUSERS WHERE FLDACTIVE <> 'D' ";
 
@@ -200,7 +200,7 @@ namespace GardeTro.DAL
                     mstrSqlStatement = mstrSqlStatement + "AND FLDUSERNAME LIKE '%" + EscapeSql(strUserName) + "%' ";
                 }
 
-                mdtblReturnTable = objFree.ExecuteSQLStatement(mstrSqlStatement);
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(mstrSqlStatement);
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -212,8 +212,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
 
@@ -222,12 +222,12 @@ namespace GardeTro.DAL
         public int UserCreate(string strUserName, string strPassword, string strName,
          string strLastName, string strEmail, string strActive, int intRoleId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             LogItem objLogItem = new LogItem();
             msbSQLStatement = new StringBuilder();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 msbSQLStatement.Append("INSERT INTO TBLUSERS (FLDUSERNAME, ");
                 msbSQLStatement.Append("FLDPASSWORD, ");
                 msbSQLStatement.Append("FLDNAME, ");
@@ -245,11 +245,11 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("'" + EscapeSql(strActive) + "', ");
                 msbSQLStatement.Append(intRoleId + ", ");
                 msbSQLStatement.Append("'" + DateTime.Now.ToString("s") + "' ) ");
-                mintResponse = Convert.ToInt32(objFree.ExecuteNonQuery(msbSQLStatement.ToString()));
+                mintResponse = Convert.ToInt32(dbSQL.ExecuteNonQuery(msbSQLStatement.ToString()));
                 if (mintResponse == 0)
                     throw new ApplicationException();
                 mstrSqlStatement = "SELECT @@IDENTITY ";
-                mintResponse = Convert.ToInt32( objFree.ExecuteScalar(mstrSqlStatement));
+                mintResponse = Convert.ToInt32( dbSQL.ExecuteScalar(mstrSqlStatement));
                 return mintResponse;
             }
             catch (Exception ex)
@@ -259,8 +259,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 msbSQLStatement = null;
             }
         }
@@ -269,13 +269,13 @@ namespace GardeTro.DAL
         public Response UserUpdate(int intUserId, string strUserName, string strPassword,
             string strName, string strLastName, string strEmail, string strActive, int intRoleId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
             msbSQLStatement = new StringBuilder();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 msbSQLStatement.Append("UPDATE TBLUSERS SET FLDUSERNAME= '" + EscapeSql(strUserName) + "' ,");
                 msbSQLStatement.Append("FLDPASSWORD= '" + EscapeSql(strPassword) + "', ");
                 msbSQLStatement.Append("FLDNAME= '" + EscapeSql(strName) + "', ");
@@ -285,7 +285,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("FLDROLEID= " + intRoleId.ToString() + " ");
                 msbSQLStatement.Append("WHERE FLDID= " + intUserId.ToString());
                 mlstrSqlStatement.Add(msbSQLStatement.ToString());
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -301,21 +301,21 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 msbSQLStatement = null;
             }
         }
 
         public Response UserUpdate(int intUserId, string strActive, int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
             msbSQLStatement = new StringBuilder();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 msbSQLStatement.Append("UPDATE TBLUSERS SET FLDACTIVE='" + EscapeSql(strActive) + "', ");
                 msbSQLStatement.Append("FLDACTIONUSERID=" + intActionUserId.ToString() + ", ");
                 msbSQLStatement.Append("FLDACTIONDATE= '" + DateTime.Now.ToString("s") + "', ");
@@ -323,7 +323,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("WHERE FLDID=" + intUserId.ToString());
                 mlstrSqlStatement.Add(msbSQLStatement.ToString());
                 mlstrSqlStatement.Add(objLogItem.SqlCreate("User " + intUserId.ToString() + " Updated", intActionUserId, LogType.Application));
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -340,8 +340,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 objLogItem = null;
                 msbSQLStatement = null;
             }
@@ -353,16 +353,16 @@ namespace GardeTro.DAL
         /// </summary>
         public Response UserDelete(int intUserId, int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "UPDATE TBLUSERS SET FLDACTIVE='D' ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intUserId.ToString();
                 mlstrSqlStatement.Add(mstrSqlStatement);
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -379,8 +379,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 objLogItem = null;
                 msbSQLStatement = null;
             }
@@ -393,17 +393,17 @@ namespace GardeTro.DAL
         /// </summary>
         public Response UserUpdateLogInTime(int intUserId, int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "UPDATE TBLUSERS SET FLDLASTENTERED= '" + DateTime.Now.ToString("s") + "' ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intUserId.ToString();
                 mlstrSqlStatement.Add(mstrSqlStatement);
                 mlstrSqlStatement.Add(objLogItem.SqlCreate("User " + intUserId.ToString() + " Updated", intActionUserId, LogType.Application));
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -420,8 +420,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 objLogItem = null;
                 msbSQLStatement = null;
             }
@@ -437,12 +437,12 @@ namespace GardeTro.DAL
         /// </summary>
         public DataTable PrivilegeRead(int intPrivilegeId, int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "SELECT * FROM TBLPRIVILEGES WHERE FLDID=" + intPrivilegeId;
-                mdtblReturnTable = objFree.ExecuteSQLStatement(mstrSqlStatement);
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(mstrSqlStatement);
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -454,8 +454,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
 
@@ -465,12 +465,12 @@ namespace GardeTro.DAL
         /// </summary>
         public DataTable PrivilegeReadList(int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "SELECT * FROM TBLPRIVILEGES";
-                mdtblReturnTable = objFree.ExecuteSQLStatement(mstrSqlStatement);
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(mstrSqlStatement);
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -482,8 +482,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
         #endregion
@@ -494,21 +494,21 @@ namespace GardeTro.DAL
         /// </summary>
         public int PrivilegeCreate(string strDescription, int intActionUserId, string strToolTip, int intPrivilegeType)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             LogItem objLogItem = new LogItem();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "INSERT INTO TBLPRIVILEGES (FLDDESCRIPTION, FLDTYPE, FLDTOOLTIP) ";
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strDescription) + "', " + intPrivilegeType + ", ";
                 mstrSqlStatement = mstrSqlStatement + "'" + EscapeSql(strToolTip) + "'); ";
                 mstrSqlStatement = mstrSqlStatement + "SELECT SCOPE_IDENTITY() ";
 
-                mintResponse = Convert.ToInt32(objFree.ExecuteScalar(mstrSqlStatement));
+                mintResponse = Convert.ToInt32(dbSQL.ExecuteScalar(mstrSqlStatement));
 
                 if (mintResponse > 0)
                 {
-                    objFree.ExecuteNonQuery(objLogItem.SqlCreate("Privilege " + mintResponse + " Created", intActionUserId, LogType.Application));
+                    dbSQL.ExecuteNonQuery(objLogItem.SqlCreate("Privilege " + mintResponse + " Created", intActionUserId, LogType.Application));
                 }
 
                 return mintResponse;
@@ -520,8 +520,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 objLogItem = null;
             }
         }
@@ -532,18 +532,18 @@ namespace GardeTro.DAL
         /// </summary>
         public Response PrivilegeUpdate(int intPrivilegeId, string strDescription, int intActionUserId, string strToolTip, int intPrivilegeType)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "UPDATE TBLPRIVILEGES SET FLDDESCRIPTION='" + EscapeSql(strDescription) + "', FLDTYPE=" + intPrivilegeType + ", FLDTOOLTIP='" + EscapeSql(strToolTip) + "' ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intPrivilegeId + " ;";
                 mlstrSqlStatement.Add(mstrSqlStatement.ToString());
                 mlstrSqlStatement.Add(objLogItem.SqlCreate("Privilege " + intPrivilegeId + " Updated", intActionUserId, LogType.Application));
 
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -560,8 +560,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 objLogItem = null;
             }
         }
@@ -572,18 +572,18 @@ namespace GardeTro.DAL
         /// </summary>
         public Response PrivilegeDelete(int intPrivilegeId, int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "DELETE FROM TBLPRIVILEGES ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intPrivilegeId + " ;";
                 mlstrSqlStatement.Add(mstrSqlStatement);
                 mlstrSqlStatement.Add(objLogItem.SqlCreate("Privilege " +
                     intPrivilegeId + " Deleted", intActionUserId, LogType.Application));
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -600,8 +600,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 objLogItem = null;
             }
         }
@@ -616,16 +616,16 @@ namespace GardeTro.DAL
         /// </summary>
         public DataTable RoleRead(int intRoleId, int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
 
                 mstrSqlStatement = "SELECT A.fldDescription, B.fldRoleID, B.fldPrivilegeID, ";
                 mstrSqlStatement += "C.fldDescription as \"fldPrivilegeDescription\", C.fldType, C.fldToolTip ";
                 mstrSqlStatement += "FROM tblRoles A, tblPrivilegesRoles B , tblPrivileges C ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE A.fldID=B.fldRoleID AND B.fldPrivilegeID=C.fldID AND B.fldRoleID =" + intRoleId + "";
-                mdtblReturnTable = objFree.ExecuteSQLStatement(mstrSqlStatement);
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(mstrSqlStatement);
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -637,8 +637,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
 
@@ -648,14 +648,14 @@ namespace GardeTro.DAL
         /// </summary>
         public DataTable RoleReadList(int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
 
                 mstrSqlStatement = "SELECT * FROM TBLROLES";
 
-                mdtblReturnTable = objFree.ExecuteSQLStatement(mstrSqlStatement);
+                mdtblReturnTable = dbSQL.ExecuteSQLStatement(mstrSqlStatement);
                 return mdtblReturnTable;
             }
             catch (Exception ex)
@@ -667,8 +667,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
         #endregion
@@ -681,17 +681,17 @@ namespace GardeTro.DAL
         {
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
 
                 mstrSqlStatement = "INSERT INTO tblRoles (fldDescription) ";
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strRoleName) + "')";
-                mintResponse = Convert.ToInt32(objFree.ExecuteScalar(mstrSqlStatement));
+                mintResponse = Convert.ToInt32(dbSQL.ExecuteScalar(mstrSqlStatement));
 
                 mstrSqlStatement = "SELECT @@IDENTITY";
-                mintResponse = Convert.ToInt32(objFree.ExecuteScalar(mstrSqlStatement));
+                mintResponse = Convert.ToInt32(dbSQL.ExecuteScalar(mstrSqlStatement));
 
                 if (mintResponse > 0)
                 {
@@ -700,12 +700,12 @@ namespace GardeTro.DAL
                         mstrSqlStatement = "INSERT INTO TBLPRIVILEGESROLES (FLDROLEID, FLDPRIVILEGEID) VALUES (" + mintResponse + "," + printId + " ) ";
                         mlstrSqlStatement.Add(mstrSqlStatement);
                     }
-                    mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                    mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
 
                     if (!mblnResponse)
                     {
                         mstrSqlStatement = "DELETE FROM TBLROLES WHERE FLDID=" + mintResponse + "";
-                        objFree.ExecuteNonQuery(mstrSqlStatement);
+                        dbSQL.ExecuteNonQuery(mstrSqlStatement);
                     }
                     return mintResponse;
                 }
@@ -722,8 +722,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
         #endregion
@@ -736,10 +736,10 @@ namespace GardeTro.DAL
         {
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
 
                 mstrSqlStatement = "DELETE FROM TBLPRIVILEGESROLES WHERE FLDROLEID=" + intRoleId + "";
                 mlstrSqlStatement.Add(mstrSqlStatement);
@@ -753,8 +753,8 @@ namespace GardeTro.DAL
                 mstrSqlStatement = "UPDATE TBLROLES SET FLDDESCRIPTION='" + EscapeSql(strRoleName) + "' ";
                 mstrSqlStatement = mstrSqlStatement + " WHERE FLDID=" + intRoleId.ToString() + " ";
                 mlstrSqlStatement.Add(mstrSqlStatement);
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
-                mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -772,8 +772,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
         #endregion
@@ -783,18 +783,18 @@ namespace GardeTro.DAL
         /// </summary>
         public Response RoleDelete(int intRoleId, int intActionUserId)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             IList<string> mlstrSqlStatement = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
 
                 string strSqlStatement;
                 DataTable dttbl = new DataTable();
 
                 strSqlStatement = "SELECT fldID FROM tblUsers WHERE fldRoleID =" + intRoleId;
-                dttbl = objFree.ExecuteSQLStatement(strSqlStatement);
+                dttbl = dbSQL.ExecuteSQLStatement(strSqlStatement);
 
                 if (dttbl.Rows.Count == 0)
                 {
@@ -802,7 +802,7 @@ namespace GardeTro.DAL
                     mlstrSqlStatement.Add(mstrSqlStatement);
                     mstrSqlStatement = "DELETE FROM TBLROLES WHERE FLDID=" + intRoleId + "";
                     mlstrSqlStatement.Add(mstrSqlStatement);
-                    mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                    mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                     if (mblnResponse)
                     {
                         return Response.Success;
@@ -816,7 +816,7 @@ namespace GardeTro.DAL
                 {
                     mlstrSqlStatement.Add(objLogItem.SqlCreate("Error: Tried to Delete Role " + intRoleId +
                         " which has assigned users.", intActionUserId, LogType.Application));
-                    mblnResponse = objFree.ExecuteTransaction(mlstrSqlStatement);
+                    mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
                     return Response.Failure;
                 }
             }
@@ -827,8 +827,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
                 objLogItem = null;
             }
         }
@@ -842,15 +842,15 @@ namespace GardeTro.DAL
         /// </summary>
         public Response CreateLog(string strMessage, int intActionUserID, LogType logType)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "INSERT INTO tblLogs (fldMessage, fldActionUserId, fldDateTime, fldType) ";
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', ";
                 mstrSqlStatement = mstrSqlStatement + intActionUserID + ", '" + DateTime.Now.ToString("s") + "', ";
                 mstrSqlStatement = mstrSqlStatement + Convert.ToInt32(logType) + ") ";
-                mintResponse = objFree.ExecuteNonQuery(mstrSqlStatement.ToString());
+                mintResponse = dbSQL.ExecuteNonQuery(mstrSqlStatement.ToString());
                 if (mintResponse != 0)
                 {
                     return Response.Success;
@@ -866,8 +866,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
 
@@ -876,14 +876,14 @@ namespace GardeTro.DAL
         /// </summary>
         public Response CreateLog(string strMessage, LogType logType)
         {
-            free objFree = new free();
+            DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
             {
-                objFree.StartConnection();
+                dbSQL.StartConnection();
                 mstrSqlStatement = "INSERT INTO tblLogs (fldMessage, fldDateTime, fldType) ";
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', '" + DateTime.Now.ToString("s") + "', ";
                 mstrSqlStatement = mstrSqlStatement + Convert.ToInt32(logType) + ") ";
-                mintResponse = objFree.ExecuteNonQuery(mstrSqlStatement.ToString());
+                mintResponse = dbSQL.ExecuteNonQuery(mstrSqlStatement.ToString());
                 if (mintResponse != 0)
                 {
                     return Response.Success;
@@ -899,8 +899,8 @@ namespace GardeTro.DAL
             }
             finally
             {
-                objFree.FinalizeConnection();
-                objFree = null;
+                dbSQL.FinalizeConnection();
+                dbSQL = null;
             }
         }
         #endregion
