@@ -245,7 +245,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("'" + EscapeSql(strActive) + "', ");
                 msbSQLStatement.Append(intRoleId + ", ");
                 msbSQLStatement.Append("'" + DateTime.Now.ToString("s") + "' ) ");
-                mintResponse = Convert.ToInt32(dbSQL.ExecuteNonQuery(msbSQLStatement.ToString()));
+                mintResponse = dbSQL.ExecuteNonQuery(msbSQLStatement.ToString());
                 if (mintResponse == 0)
                     throw new ApplicationException();
                 mstrSqlStatement = "SELECT @@IDENTITY ";
@@ -270,7 +270,7 @@ namespace GardeTro.DAL
             string strName, string strLastName, string strEmail, string strActive, int intRoleId)
         {
             DbSQLFunctions dbSQL = new DbSQLFunctions();
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             msbSQLStatement = new StringBuilder();
             try
@@ -284,8 +284,8 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("FLDACTIVE= '" + EscapeSql(strActive) + "', ");
                 msbSQLStatement.Append("FLDROLEID= " + intRoleId.ToString() + " ");
                 msbSQLStatement.Append("WHERE FLDID= " + intUserId.ToString());
-                mlstrSqlStatement.Add(msbSQLStatement.ToString());
-                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                SqlStatements.Add(msbSQLStatement.ToString());
+                mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -310,7 +310,7 @@ namespace GardeTro.DAL
         public Response UserUpdate(int intUserId, string strActive, int intActionUserId)
         {
             DbSQLFunctions dbSQL = new DbSQLFunctions();
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             msbSQLStatement = new StringBuilder();
             try
@@ -321,9 +321,9 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("FLDACTIONDATE= '" + DateTime.Now.ToString("s") + "', ");
                 msbSQLStatement.Append("FLDACTIONTYPE= " + Convert.ToInt32(ActionType.Created) + " ");
                 msbSQLStatement.Append("WHERE FLDID=" + intUserId.ToString());
-                mlstrSqlStatement.Add(msbSQLStatement.ToString());
-                mlstrSqlStatement.Add(objLogItem.SqlCreate("User " + intUserId.ToString() + " Updated", intActionUserId, LogType.Application));
-                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                SqlStatements.Add(msbSQLStatement.ToString());
+                SqlStatements.Add(objLogItem.SqlCreate("User " + intUserId.ToString() + " Updated", intActionUserId, LogType.Application));
+                mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -354,15 +354,15 @@ namespace GardeTro.DAL
         public Response UserDelete(int intUserId, int intActionUserId)
         {
             DbSQLFunctions dbSQL = new DbSQLFunctions();
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
                 dbSQL.StartConnection();
                 mstrSqlStatement = "UPDATE TBLUSERS SET FLDACTIVE='D' ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intUserId.ToString();
-                mlstrSqlStatement.Add(mstrSqlStatement);
-                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                SqlStatements.Add(mstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -394,16 +394,16 @@ namespace GardeTro.DAL
         public Response UserUpdateLogInTime(int intUserId, int intActionUserId)
         {
             DbSQLFunctions dbSQL = new DbSQLFunctions();
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
                 dbSQL.StartConnection();
                 mstrSqlStatement = "UPDATE TBLUSERS SET FLDLASTENTERED= '" + DateTime.Now.ToString("s") + "' ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intUserId.ToString();
-                mlstrSqlStatement.Add(mstrSqlStatement);
-                mlstrSqlStatement.Add(objLogItem.SqlCreate("User " + intUserId.ToString() + " Updated", intActionUserId, LogType.Application));
-                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                SqlStatements.Add(mstrSqlStatement);
+                SqlStatements.Add(objLogItem.SqlCreate("User " + intUserId.ToString() + " Updated", intActionUserId, LogType.Application));
+                mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -533,17 +533,17 @@ namespace GardeTro.DAL
         public Response PrivilegeUpdate(int intPrivilegeId, string strDescription, int intActionUserId, string strToolTip, int intPrivilegeType)
         {
             DbSQLFunctions dbSQL = new DbSQLFunctions();
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
                 dbSQL.StartConnection();
                 mstrSqlStatement = "UPDATE TBLPRIVILEGES SET FLDDESCRIPTION='" + EscapeSql(strDescription) + "', FLDTYPE=" + intPrivilegeType + ", FLDTOOLTIP='" + EscapeSql(strToolTip) + "' ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intPrivilegeId + " ;";
-                mlstrSqlStatement.Add(mstrSqlStatement.ToString());
-                mlstrSqlStatement.Add(objLogItem.SqlCreate("Privilege " + intPrivilegeId + " Updated", intActionUserId, LogType.Application));
+                SqlStatements.Add(mstrSqlStatement);
+                SqlStatements.Add(objLogItem.SqlCreate("Privilege " + intPrivilegeId + " Updated", intActionUserId, LogType.Application));
 
-                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -573,17 +573,17 @@ namespace GardeTro.DAL
         public Response PrivilegeDelete(int intPrivilegeId, int intActionUserId)
         {
             DbSQLFunctions dbSQL = new DbSQLFunctions();
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
                 dbSQL.StartConnection();
                 mstrSqlStatement = "DELETE FROM TBLPRIVILEGES ";
                 mstrSqlStatement = mstrSqlStatement + "WHERE FLDID=" + intPrivilegeId + " ;";
-                mlstrSqlStatement.Add(mstrSqlStatement);
-                mlstrSqlStatement.Add(objLogItem.SqlCreate("Privilege " +
+                SqlStatements.Add(mstrSqlStatement);
+                SqlStatements.Add(objLogItem.SqlCreate("Privilege " +
                     intPrivilegeId + " Deleted", intActionUserId, LogType.Application));
-                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -679,7 +679,7 @@ namespace GardeTro.DAL
         /// </summary>
         public int RoleCreate(string strRoleName, IList<int> intPrivilegeIds, int intActionUserId)
         {
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
@@ -695,12 +695,12 @@ namespace GardeTro.DAL
 
                 if (mintResponse > 0)
                 {
-                    foreach (int printId in intPrivilegeIds)
+                    foreach (int intPrivilegeId in intPrivilegeIds)
                     {
-                        mstrSqlStatement = "INSERT INTO TBLPRIVILEGESROLES (FLDROLEID, FLDPRIVILEGEID) VALUES (" + mintResponse + "," + printId + " ) ";
-                        mlstrSqlStatement.Add(mstrSqlStatement);
+                        mstrSqlStatement = "INSERT INTO TBLPRIVILEGESROLES (FLDROLEID, FLDPRIVILEGEID) VALUES (" + mintResponse + "," + intPrivilegeId + " ) ";
+                        SqlStatements.Add(mstrSqlStatement);
                     }
-                    mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                    mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
 
                     if (!mblnResponse)
                     {
@@ -734,7 +734,7 @@ namespace GardeTro.DAL
         /// </summary>
         public Response RoleUpdate(int intRoleId, string strRoleName, IList<int> intPrivilegeIds, int intActionUserId)
         {
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             DbSQLFunctions dbSQL = new DbSQLFunctions();
             try
@@ -742,19 +742,19 @@ namespace GardeTro.DAL
                 dbSQL.StartConnection();
 
                 mstrSqlStatement = "DELETE FROM TBLPRIVILEGESROLES WHERE FLDROLEID=" + intRoleId + "";
-                mlstrSqlStatement.Add(mstrSqlStatement);
+                SqlStatements.Add(mstrSqlStatement);
 
-                foreach (int printId in intPrivilegeIds)
+                foreach (int intPrivilegeId in intPrivilegeIds)
                 {
-                    mstrSqlStatement = "INSERT INTO TBLPRIVILEGESROLES (FLDROLEID, FLDPRIVILEGEID) VALUES (" + intRoleId + "," + printId + ")";
-                    mlstrSqlStatement.Add(mstrSqlStatement);
+                    mstrSqlStatement = "INSERT INTO TBLPRIVILEGESROLES (FLDROLEID, FLDPRIVILEGEID) VALUES (" + intRoleId + "," + intPrivilegeId + ")";
+                    SqlStatements.Add(mstrSqlStatement);
                 }
 
                 mstrSqlStatement = "UPDATE TBLROLES SET FLDDESCRIPTION='" + EscapeSql(strRoleName) + "' ";
                 mstrSqlStatement = mstrSqlStatement + " WHERE FLDID=" + intRoleId.ToString() + " ";
-                mlstrSqlStatement.Add(mstrSqlStatement);
-                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
-                mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                SqlStatements.Add(mstrSqlStatement);
+                mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
+                mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                 if (mblnResponse)
                 {
                     return Response.Success;
@@ -784,7 +784,7 @@ namespace GardeTro.DAL
         public Response RoleDelete(int intRoleId, int intActionUserId)
         {
             DbSQLFunctions dbSQL = new DbSQLFunctions();
-            IList<string> mlstrSqlStatement = new List<string>();
+            IList<string> SqlStatements = new List<string>();
             LogItem objLogItem = new LogItem();
             try
             {
@@ -799,10 +799,10 @@ namespace GardeTro.DAL
                 if (dttbl.Rows.Count == 0)
                 {
                     mstrSqlStatement = "DELETE FROM TBLPRIVILEGESROLES WHERE FLDROLEID=" + intRoleId + "";
-                    mlstrSqlStatement.Add(mstrSqlStatement);
+                    SqlStatements.Add(mstrSqlStatement);
                     mstrSqlStatement = "DELETE FROM TBLROLES WHERE FLDID=" + intRoleId + "";
-                    mlstrSqlStatement.Add(mstrSqlStatement);
-                    mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                    SqlStatements.Add(mstrSqlStatement);
+                    mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                     if (mblnResponse)
                     {
                         return Response.Success;
@@ -814,9 +814,9 @@ namespace GardeTro.DAL
                 }
                 else
                 {
-                    mlstrSqlStatement.Add(objLogItem.SqlCreate("Error: Tried to Delete Role " + intRoleId +
+                    SqlStatements.Add(objLogItem.SqlCreate("Error: Tried to Delete Role " + intRoleId +
                         " which has assigned users.", intActionUserId, LogType.Application));
-                    mblnResponse = dbSQL.ExecuteTransaction(mlstrSqlStatement);
+                    mblnResponse = dbSQL.ExecuteTransaction(SqlStatements);
                     return Response.Failure;
                 }
             }
@@ -850,7 +850,7 @@ namespace GardeTro.DAL
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', ";
                 mstrSqlStatement = mstrSqlStatement + intActionUserID + ", '" + DateTime.Now.ToString("s") + "', ";
                 mstrSqlStatement = mstrSqlStatement + Convert.ToInt32(logType) + ") ";
-                mintResponse = dbSQL.ExecuteNonQuery(mstrSqlStatement.ToString());
+                mintResponse = dbSQL.ExecuteNonQuery(mstrSqlStatement);
                 if (mintResponse != 0)
                 {
                     return Response.Success;
@@ -883,7 +883,7 @@ namespace GardeTro.DAL
                 mstrSqlStatement = "INSERT INTO tblLogs (fldMessage, fldDateTime, fldType) ";
                 mstrSqlStatement = mstrSqlStatement + "VALUES ('" + EscapeSql(strMessage) + "', '" + DateTime.Now.ToString("s") + "', ";
                 mstrSqlStatement = mstrSqlStatement + Convert.ToInt32(logType) + ") ";
-                mintResponse = dbSQL.ExecuteNonQuery(mstrSqlStatement.ToString());
+                mintResponse = dbSQL.ExecuteNonQuery(mstrSqlStatement);
                 if (mintResponse != 0)
                 {
                     return Response.Success;
