@@ -26,7 +26,7 @@ namespace GardeTro.Security
 
         #endregion
 
-        #region Task Properties
+        #region Properties
 
         public override int? Id
         {

@@ -176,7 +176,7 @@ namespace GardeTro.Security
                     {
                         intPrivileges.Add((int)privilege.Id);
                     }
-                    mintResponse = dalSecurity.RoleCreate((string)Description, intPrivileges, (int)ActionUserId);
+                    mintResponse = dalSecurity.RoleCreate(Description, intPrivileges, (int)ActionUserId);
                     if (mintResponse > 0)
                     {
                         Id = mintResponse;
@@ -214,7 +214,7 @@ namespace GardeTro.Security
                     {
                         intPrivileges.Add((int)privilege.Id);
                     }
-                    return dalSecurity.RoleUpdate((int)Id, (string)Description, intPrivileges, (int)ActionUserId);
+                    return dalSecurity.RoleUpdate((int)Id, Description, intPrivileges, (int)ActionUserId);
                 }
                 catch (Exception e)
                 {

@@ -691,7 +691,6 @@ namespace GardeTro.Security
             if (Validate(Validations.Create) == Response.Success)
             {
                 DalSecurity dalSecurity = new DalSecurity();
-                Hasher hasher = new Hasher(); 
 
                 try
                 {
@@ -733,7 +732,6 @@ namespace GardeTro.Security
             if (Validate(Validations.Update) == Response.Success)
             {
                 DalSecurity dalSecurity = new DalSecurity();
-                Hasher hasher = new Hasher(); 
 
                 try
                 {
@@ -862,11 +860,11 @@ namespace GardeTro.Security
             }
         }
 
-        public Response Activation(ActivationType ActivationType, int intUserId, int intUserActionId)
+        public Response Activation(ActivationType ActivationType, int intUserId, int intActionUserId)
         {
             DalSecurity dalSecurity = new DalSecurity();
             Id = intUserId;
-            ActionUserId = intUserActionId;
+            ActionUserId = intActionUserId;
             
             try
             {
