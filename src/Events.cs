@@ -274,9 +274,7 @@ namespace GardeTro.News
             DalGardeTro oDal = new DalGardeTro();
             try
             {
-                Response oResponse = new Response();
-                oResponse = oDal.EventDelete(intEventsId, intActionUserID);
-                return oResponse;
+                return oDal.EventDelete(intEventsId, intActionUserID);
             }
             catch (Exception oEx)
             {
