@@ -382,25 +382,25 @@ namespace GardeTro.News
 
                 foreach (DataRow dr in mdtblResponse.Rows)
                 {
-                    DataRow dtblNewRow = dtblFilteredResponse.NewRow();
+                    DataRow drNewRow = dtblFilteredResponse.NewRow();
 
-                    dtblNewRow["ID"] = Convert.ToInt32(dr["ID"]);
+                    drNewRow["ID"] = Convert.ToInt32(dr["ID"]);
 
                     if (dr["Title"] != DBNull.Value)
-                        dtblNewRow["Title"] = (string)dr["Title"];
+                        drNewRow["Title"] = (string)dr["Title"];
 
                     if (dr["Author"] != DBNull.Value)
-                        dtblNewRow["Author"] = (string)dr["Author"];
+                        drNewRow["Author"] = (string)dr["Author"];
 
                     if (dr["NewsDate"] != DBNull.Value)
-                        dtblNewRow["NewsDate"] = Convert.ToDateTime(dr["NewsDate"]).ToShortDateString();
+                        drNewRow["NewsDate"] = Convert.ToDateTime(dr["NewsDate"]).ToShortDateString();
 
                     if (dr["NewsTime"] != DBNull.Value)
-                        dtblNewRow["NewsTime"] = Convert.ToDateTime(dr["NewsTime"]).ToShortTimeString();
+                        drNewRow["NewsTime"] = Convert.ToDateTime(dr["NewsTime"]).ToShortTimeString();
 
                     if (dr["Content"] != DBNull.Value)
-                        dtblNewRow["Content"] = (string)dr["Content"];
-                    dtblFilteredResponse.Rows.Add(dtblNewRow);
+                        drNewRow["Content"] = (string)dr["Content"];
+                    dtblFilteredResponse.Rows.Add(drNewRow);
 
                 }
 
@@ -462,26 +462,26 @@ namespace GardeTro.News
 
                 foreach (DataRow dr in mdtblResponse.Rows)
                 {
-                    DataRow dtblNewRow = dtblFilteredResponse.NewRow();
+                    DataRow drNewRow = dtblFilteredResponse.NewRow();
 
-                    dtblNewRow["ID"] = Convert.ToInt32(dr["ID"]);
+                    drNewRow["ID"] = Convert.ToInt32(dr["ID"]);
 
                     if (dr["Title"] != DBNull.Value)
-                        dtblNewRow["Title"] = (string)dr["Title"];
+                        drNewRow["Title"] = (string)dr["Title"];
 
                     if (dr["Author"] != DBNull.Value)
-                        dtblNewRow["Author"] = (string)dr["Author"];
+                        drNewRow["Author"] = (string)dr["Author"];
 
                     if (dr["NewsDate"] != DBNull.Value)
-                        dtblNewRow["NewsDate"] = Convert.ToDateTime(dr["NewsDate"]).ToShortDateString();
+                        drNewRow["NewsDate"] = Convert.ToDateTime(dr["NewsDate"]).ToShortDateString();
 
                     if (dr["NewsTime"] != DBNull.Value)
-                        dtblNewRow["NewsTime"] = Convert.ToDateTime(dr["NewsTime"]).ToShortTimeString();
+                        drNewRow["NewsTime"] = Convert.ToDateTime(dr["NewsTime"]).ToShortTimeString();
 
                     if (dr["Content"] != DBNull.Value)
-                        dtblNewRow["Content"] = (string)dr["Content"];
+                        drNewRow["Content"] = (string)dr["Content"];
 
-                    dtblFilteredResponse.Rows.Add(dtblNewRow);
+                    dtblFilteredResponse.Rows.Add(drNewRow);
 
                 }
 

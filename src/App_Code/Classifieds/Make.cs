@@ -113,7 +113,7 @@ namespace GardeTro.Classifieds
         public static IList<Make> ReturnList(int intActionUserId)
         {
             DalGardeTro objDalGardeTro = new DalGardeTro();
-            DataTable mdtableResponse;
+            DataTable dtblResponse;
             Make objMake = new Make();
             objMake.ActionUserId = intActionUserId;
 
@@ -121,8 +121,8 @@ namespace GardeTro.Classifieds
 
             try
             {
-                mdtableResponse = objDalGardeTro.MakeReturnList(intActionUserId);
-                if (mdtableResponse.Rows.Count == 0)
+                dtblResponse = objDalGardeTro.MakeReturnList(intActionUserId);
+                if (dtblResponse.Rows.Count == 0)
                 {
                     //Makes were not found. Return empty List.
                     return objMake.MakeList;
@@ -130,7 +130,7 @@ namespace GardeTro.Classifieds
                 else
                 {
                     //Makes were found.
-                    foreach (DataRow dr in mdtableResponse.Rows)
+                    foreach (DataRow dr in dtblResponse.Rows)
                     {
                         Make objMakeTemp = new Make();
                         if (Convert.IsDBNull(dr["ID"]) == false)
@@ -166,7 +166,7 @@ namespace GardeTro.Classifieds
         public static IList<Make> ReturnListCount(int intActionUserId)
         {
             DalGardeTro objDalGardeTro = new DalGardeTro();
-            DataTable mdtableResponse;
+            DataTable dtblResponse;
             Make objMake = new Make();
             objMake.ActionUserId = intActionUserId;
 
@@ -174,8 +174,8 @@ namespace GardeTro.Classifieds
 
             try
             {
-                mdtableResponse = objDalGardeTro.MakeReturnListCount(intActionUserId);
-                if (mdtableResponse.Rows.Count == 0)
+                dtblResponse = objDalGardeTro.MakeReturnListCount(intActionUserId);
+                if (dtblResponse.Rows.Count == 0)
                 {
                     //Makes were not found.
                     throw new ApplicationException();
@@ -183,7 +183,7 @@ namespace GardeTro.Classifieds
                 else
                 {
                     //Makes were found.
-                    foreach (DataRow dr in mdtableResponse.Rows)
+                    foreach (DataRow dr in dtblResponse.Rows)
                     {
                         Make objMakeTemp = new Make();
                         if (Convert.IsDBNull(dr["ID"]) == false)

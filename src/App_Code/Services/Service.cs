@@ -286,7 +286,7 @@ namespace GardeTro.Services
         public static IList<Service> ReturnList(int intActionUserId)
         {
             DalGardeTro objDalGardeTro = new DalGardeTro();
-            DataTable mdtableResponse;
+            DataTable dtblResponse;
             Service objService = new Service();
             objService.ActionUserId = intActionUserId;
 
@@ -294,8 +294,8 @@ namespace GardeTro.Services
 
             try
             {
-                mdtableResponse = objDalGardeTro.ServiceReturnList(intActionUserId);
-                if (mdtableResponse.Rows.Count == 0)
+                dtblResponse = objDalGardeTro.ServiceReturnList(intActionUserId);
+                if (dtblResponse.Rows.Count == 0)
                 {
                     //Services were not found. Return empty List.
                     return objService.ServiceList;
@@ -303,7 +303,7 @@ namespace GardeTro.Services
                 else
                 {
                     //Services were found.
-                    foreach (DataRow dr in mdtableResponse.Rows)
+                    foreach (DataRow dr in dtblResponse.Rows)
                     {
                         Service objServiceTemp = new Service();
                         if (Convert.IsDBNull(dr["ID"]) == false)
@@ -394,8 +394,8 @@ namespace GardeTro.Services
         public virtual System.Data.DataTable ReturnServiceByCategory(int intCategoryId, int intActionUserID)
         {
             DalGardeTro objDalGardeTro = new DalGardeTro();
-            DataTable mdtblServiceByCategory = new DataTable();
-            DataColumn mclmNewColumn = new DataColumn();
+            DataTable dtblServiceByCategory = new DataTable();
+            DataColumn clmNewColumn = new DataColumn();
             this.ActionUserId = intActionUserID;
 
             #region "Try"
@@ -405,119 +405,119 @@ namespace GardeTro.Services
                 mdtblResponse = objDalGardeTro.ServiceByCategoryRead(intCategoryId, 1);
                 if (mdtblResponse.Rows.Count == 0)
                 {
-                    return mdtblServiceByCategory;
+                    return dtblServiceByCategory;
                 }
                 else
                 {
-                    mclmNewColumn = new DataColumn("ID", typeof(System.Int32));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("ID", typeof(System.Int32));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("CompanyName", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("CompanyName", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("CategoryId", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("CategoryId", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("ContactFirstName", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("ContactFirstName", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("ContactLastName", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("ContactLastName", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("Address", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("Address", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("City", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("City", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("State", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("State", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("ZIPCode", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("ZIPCode", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("Telephone1", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("Telephone1", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("Telephone2", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("Telephone2", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("Email", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("Email", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("Url", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("Url", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("CompanyDescription", typeof(System.String));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("CompanyDescription", typeof(System.String));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
-                    mclmNewColumn = new DataColumn("BannerID", typeof(System.Int32));
-                    mdtblServiceByCategory.Columns.Add(mclmNewColumn);
+                    clmNewColumn = new DataColumn("BannerID", typeof(System.Int32));
+                    dtblServiceByCategory.Columns.Add(clmNewColumn);
 
 
                     foreach (DataRow objDataRow in mdtblResponse.Rows)
                     {
-                        DataRow objNewtRow = mdtblServiceByCategory.NewRow();
-                        objNewtRow["ID"] = System.Convert.ToInt32(objDataRow["ID"]);
+                        DataRow objNewRow = dtblServiceByCategory.NewRow();
+                        objNewRow["ID"] = System.Convert.ToInt32(objDataRow["ID"]);
                         if (Convert.IsDBNull(objDataRow["CompanyName"]) == false)
                         {
-                            objNewtRow["CompanyName"] = (System.String)objDataRow["CompanyName"];
+                            objNewRow["CompanyName"] = (System.String)objDataRow["CompanyName"];
                         }
                         if (Convert.IsDBNull(objDataRow["CategoryId"]) == false)
                         {
-                            objNewtRow["CategoryId"] = (System.Int32)objDataRow["CategoryId"];
+                            objNewRow["CategoryId"] = (System.Int32)objDataRow["CategoryId"];
                         }
                         if (Convert.IsDBNull(objDataRow["ContactFirstName"]) == false)
                         {
-                            objNewtRow["ContactFirstName"] = (System.String)objDataRow["ContactFirstName"];
+                            objNewRow["ContactFirstName"] = (System.String)objDataRow["ContactFirstName"];
                         }
                         if (Convert.IsDBNull(objDataRow["ContactLastName"]) == false)
                         {
-                            objNewtRow["ContactLastName"] = (System.String)objDataRow["ContactLastName"];
+                            objNewRow["ContactLastName"] = (System.String)objDataRow["ContactLastName"];
                         }
                         if (Convert.IsDBNull(objDataRow["Address"]) == false)
                         {
-                            objNewtRow["Address"] = (System.String)objDataRow["Address"];
+                            objNewRow["Address"] = (System.String)objDataRow["Address"];
                         }
                         if (Convert.IsDBNull(objDataRow["City"]) == false)
                         {
-                            objNewtRow["City"] = (System.String)objDataRow["City"];
+                            objNewRow["City"] = (System.String)objDataRow["City"];
                         }
                         if (Convert.IsDBNull(objDataRow["State"]) == false)
                         {
-                            objNewtRow["State"] = (System.String)objDataRow["State"];
+                            objNewRow["State"] = (System.String)objDataRow["State"];
                         }
                         if (Convert.IsDBNull(objDataRow["ZIPCode"]) == false)
                         {
-                            objNewtRow["ZIPCode"] = (System.String)objDataRow["ZIPCode"];
+                            objNewRow["ZIPCode"] = (System.String)objDataRow["ZIPCode"];
                         }
                         if (Convert.IsDBNull(objDataRow["Telephone1"]) == false)
                         {
-                            objNewtRow["Telephone1"] = (System.String)objDataRow["Telephone1"];
+                            objNewRow["Telephone1"] = (System.String)objDataRow["Telephone1"];
                         }
                         if (Convert.IsDBNull(objDataRow["Telephone2"]) == false)
                         {
-                            objNewtRow["Telephone2"] = (System.String)objDataRow["Telephone2"];
+                            objNewRow["Telephone2"] = (System.String)objDataRow["Telephone2"];
                         }
                         if (Convert.IsDBNull(objDataRow["Email"]) == false)
                         {
-                            objNewtRow["Email"] = (System.String)objDataRow["Email"];
+                            objNewRow["Email"] = (System.String)objDataRow["Email"];
                         }
                         if (Convert.IsDBNull(objDataRow["Url"]) == false)
                         {
-                            objNewtRow["Url"] = (System.String)objDataRow["Url"];
+                            objNewRow["Url"] = (System.String)objDataRow["Url"];
                         }
                         if (Convert.IsDBNull(objDataRow["CompanyDescription"]) == false)
                         {
-                            objNewtRow["CompanyDescription"] = (System.String)objDataRow["CompanyDescription"];
+                            objNewRow["CompanyDescription"] = (System.String)objDataRow["CompanyDescription"];
                         }
                         if (Convert.IsDBNull(objDataRow["BannerID"]) == false)
                         {
-                            objNewtRow["BannerID"] = (System.Int32)objDataRow["BannerID"];
+                            objNewRow["BannerID"] = (System.Int32)objDataRow["BannerID"];
                         }
-                        mdtblServiceByCategory.Rows.Add(objNewtRow);
+                        dtblServiceByCategory.Rows.Add(objNewRow);
                     }
-                    return mdtblServiceByCategory;
+                    return dtblServiceByCategory;
                 }
             }
             catch (Exception ex)

@@ -102,7 +102,7 @@ namespace GardeTro.Services
 		public static IList<Category> ReturnList(int intActionUserId)
 		{
 			DalGardeTro dalGardeTro = new DalGardeTro();
-			DataTable dtblRequiredDocuments;
+			DataTable dtblCategories;
 			Category category = new Category();
 			category.ActionUserId = intActionUserId;
 
@@ -111,12 +111,12 @@ namespace GardeTro.Services
 				#region Return List
 				try
 				{
-					dtblRequiredDocuments = dalGardeTro.ServiceCategoriesReturnList(intActionUserId);
-					if (dtblRequiredDocuments.Rows.Count == 0)
+					dtblCategories = dalGardeTro.ServiceCategoriesReturnList(intActionUserId);
+					if (dtblCategories.Rows.Count == 0)
 						return category.CategoryList;
 
 					Category tempCategory;
-					foreach (DataRow dataRow in dtblRequiredDocuments.Rows)
+					foreach (DataRow dataRow in dtblCategories.Rows)
 					{
 						tempCategory = new Category();
 

@@ -44,7 +44,7 @@ namespace GardeTro.Classifieds
         private string mstrBoatDescription = string.Empty;
         private string mstrOtherType = string.Empty;
         private Actioneer mActioneer;
-        private DateTime mstrDatePosted;
+        private DateTime mdteDatePosted;
         private IList<Photo> mPhotoList = new List<Photo>();
         private IList<Classified> mClassifiedList = new List<Classified>();
         // Response
@@ -217,12 +217,12 @@ namespace GardeTro.Classifieds
         {
             get
             {
-                return mstrDatePosted;
+                return mdteDatePosted;
             }
 
             set
             {
-                mstrDatePosted = value;
+                mdteDatePosted = value;
             }
         }
         #endregion
@@ -552,12 +552,12 @@ namespace GardeTro.Classifieds
         /// <summary>
         /// Delete Operations
         /// </summary>
-        public Response Delete(int intBoat, int intActionUserID)
+        public Response Delete(int intBoatId, int intActionUserID)
         {
             DalGardeTro rDalGardeTro = new DalGardeTro();
             try
             {
-                return rDalGardeTro.ClassifiedDelete(intBoat, intActionUserID);
+                return rDalGardeTro.ClassifiedDelete(intBoatId, intActionUserID);
             }
             catch (Exception ex)
             {
