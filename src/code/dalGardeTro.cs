@@ -1557,10 +1557,10 @@ namespace GardeTro.DAL
         {          
 
             //create and try to open a connection
-            SqlConnection sqlconCon = new SqlConnection(ConfigurationManager.ConnectionStrings["connOne"].ConnectionString);
+            SqlConnection conSQL = new SqlConnection(ConfigurationManager.ConnectionStrings["connOne"].ConnectionString);
             try
             {
-                sqlconCon.Open();
+                conSQL.Open();
 
                 //The sql query we want to execute
                 SqlCommand cmdSQL = new SqlCommand(@"INSERT INTO Banners
@@ -1576,24 +1576,22 @@ namespace GardeTro.DAL
                                                            ,@ImageData
                                                            )
                                                             
-                                                        SELECT @@IDENTITY;", sqlconCon);
+                                                        SELECT @@IDENTITY;", conSQL);
 
-                SqlParameter paramPropfield = new SqlParameter("@areaID", SqlDbType.Int);
-                paramPropfield.Value = BannerItem.AreaId;
-                cmdSQL.Parameters.Add(paramPropfield);
+                SqlParameter paramAreaId = new SqlParameter("@areaID", SqlDbType.Int);
+                paramAreaId.Value = BannerItem.AreaId;
+                cmdSQL.Parameters.Add(paramAreaId);
 
-                SqlParameter paramPhotoImageUrl = new SqlParameter("@ImageUrl", SqlDbType.NVarChar);
-                paramPhotoImageUrl.Value = BannerItem.BannerImageUrl;
-                cmdSQL.Parameters.Add(paramPhotoImageUrl);
+                SqlParameter paramImageUrl = new SqlParameter("@ImageUrl", SqlDbType.NVarChar);
+                paramImageUrl.Value = BannerItem.BannerImageUrl;
+                cmdSQL.Parameters.Add(paramImageUrl);
 
-                SqlParameter paramPhotoImageData = new SqlParameter("@ImageData", SqlDbType.Image);
-                paramPhotoImageData.Value = BannerItem.ImageData;
-                cmdSQL.Parameters.Add(paramPhotoImageData);
+                SqlParameter paramImageData = new SqlParameter("@ImageData", SqlDbType.Image);
+                paramImageData.Value = BannerItem.ImageData;
+                cmdSQL.Parameters.Add(paramImageData);
 
                 // Newly inserted Id from Identity column
-                int newlyInsertedId = Convert.ToInt32(cmdSQL.ExecuteScalar());
-
-                BannerItem.Id = newlyInsertedId;
+                BannerItem.Id = Convert.ToInt32(cmdSQL.ExecuteScalar());
             }
             catch (Exception)
             {
@@ -1602,9 +1600,9 @@ namespace GardeTro.DAL
             }
             finally
             {
-                if (sqlconCon != null)
-                    if (sqlconCon.State == ConnectionState.Open)
-                        sqlconCon.Close();
+                if (conSQL != null)
+                    if (conSQL.State == ConnectionState.Open)
+                        conSQL.Close();
             }
 
             return Response.Success;
@@ -3251,7 +3249,7 @@ namespace GardeTro.DAL
         /// function for updating photos
         /// </summary>
         /// <returns></returns>
-        public Response PhotoUpdate(int intPhotoID, int intProductID, string strImageUrl, string strAlternateText)
+        public Response PhotoUpdate(int intPhotoID, int intBoatID, string strImageUrl, string strAlternateText)
         {
             DbSQLFunctions dbSQL = new DbSQLFunctions();
             LogItem log = new LogItem();
@@ -3265,7 +3263,7 @@ namespace GardeTro.DAL
 
                 msbSQLStatement.Append("UPDATE Photos ");
                 msbSQLStatement.Append("SET ");
-                msbSQLStatement.Append("IDProperty = " + intProductID + " ");
+                msbSQLStatement.Append("IDProperty = " + intBoatID + " ");
                 msbSQLStatement.Append(",ImageUrl ='" + SqlText(strImageUrl) + "' ");
                 msbSQLStatement.Append(",AlternateText = '" + SqlText(strAlternateText) + "' ");
                 msbSQLStatement.Append("WHERE ");
@@ -3301,17 +3299,17 @@ namespace GardeTro.DAL
         public Response PhotoDataUpload(int intPropertyID, GardeTro.Classifieds.Photo PhotoItem)
         {
             //create and try to open a connection
-            SqlConnection sqlconCon = new SqlConnection(ConfigurationManager.ConnectionStrings["connOne"].ConnectionString);
+            SqlConnection conSQL = new SqlConnection(ConfigurationManager.ConnectionStrings["connOne"].ConnectionString);
             try
             {
-                sqlconCon.Open();
+                conSQL.Open();
 
                 //The sql query we want to execute
-                SqlCommand cmdSQL = new SqlCommand("INSERT INTO Photos ([IDProperty],[ImageUrl],[AlternateText], [ImageData]) VALUES ( @propertyID, @photoImageUrl, @photoAlternateText, @photoImageData)", sqlconCon);
+                SqlCommand cmdSQL = new SqlCommand("INSERT INTO Photos ([IDProperty],[ImageUrl],[AlternateText], [ImageData]) VALUES ( @propertyID, @photoImageUrl, @photoAlternateText, @photoImageData)", conSQL);
 
-                SqlParameter paramPropfield = new SqlParameter("@propertyID", SqlDbType.Int);
-                paramPropfield.Value = intPropertyID;
-                cmdSQL.Parameters.Add(paramPropfield);
+                SqlParameter paramPropertyId = new SqlParameter("@propertyID", SqlDbType.Int);
+                paramPropertyId.Value = intPropertyID;
+                cmdSQL.Parameters.Add(paramPropertyId);
 
                 SqlParameter paramPhotoImageUrl = new SqlParameter("@photoImageUrl", SqlDbType.NVarChar);
                 paramPhotoImageUrl.Value = PhotoItem.PhotoImageUrl;
@@ -3335,9 +3333,9 @@ namespace GardeTro.DAL
             }
             finally
             {
-                if (sqlconCon != null)
-                    if (sqlconCon.State == ConnectionState.Open)
-                        sqlconCon.Close();
+                if (conSQL != null)
+                    if (conSQL.State == ConnectionState.Open)
+                        conSQL.Close();
             }
 
             return Response.Success;
