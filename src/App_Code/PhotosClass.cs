@@ -87,7 +87,7 @@ namespace GardeTro.Classifieds
 
 		 #region READ METHODS
 		 /*****************************************************************************
-		    Reads a Product Photo from the DB and returns the values for this instance of ProductPhoto.
+		    Reads a Photo from the DB and returns the values for this instance of Photo.
 		 */
 		 public Response Read(int intPhotoId, int intActionUserId)
 		 {
@@ -126,52 +126,52 @@ namespace GardeTro.Classifieds
 				 oDB = null;
 			 }// end -- Cleanup
 
-		 }// end -- Read(ProductPhotoID)
+		 }// end -- Read(PhotoID)
 		 #endregion
 
 		 #region RETURN LIST METHODS
 		 /*****************************************************************************
-		    Returns a complete list of product photos from the database.
+		    Returns a complete list of photos from the database.
 		 */
 		 public IList<Photo> ReturnList(int intActionUserId)
 		 {
 			 DalGardeTro oDB = new DalGardeTro();
 			 DataTable dtblResult = new DataTable();
-			 Photo oProductPhotos = new Photo();
-			 oProductPhotos.ActionUserId = intActionUserId;
+			 Photo oPhotos = new Photo();
+			 oPhotos.ActionUserId = intActionUserId;
 
 			 try //to return list
 			 {
 				 dtblResult = oDB.PhotosReturnList(intActionUserId);
 				 if(dtblResult.Rows.Count == 0)
-					return oProductPhotos.PhotoList;
+					return oPhotos.PhotoList;
 
 				 foreach(DataRow drwItem in dtblResult.Rows)
 				 {
-					 Photo oProductPhoto = new Photo();
+					 Photo oPhoto = new Photo();
                
                if(drwItem["ID"] != DBNull.Value)
-                     oProductPhoto.Id = (int)drwItem["ID"];
+                     oPhoto.Id = (int)drwItem["ID"];
                if(drwItem["IDProperty"] != DBNull.Value)
-                     oProductPhoto.BoatId = (int)drwItem["IDProperty"];
+                     oPhoto.BoatId = (int)drwItem["IDProperty"];
                if(drwItem["ImageUrl"] != DBNull.Value)
-                     oProductPhoto.PhotoImageUrl = (string)drwItem["ImageUrl"];
+                     oPhoto.PhotoImageUrl = (string)drwItem["ImageUrl"];
                if(drwItem["AlternateText"] != DBNull.Value)
-                     oProductPhoto.PhotoAlternateText = (string)drwItem["AlternateText"];
+                     oPhoto.PhotoAlternateText = (string)drwItem["AlternateText"];
                if(drwItem["ImageData"] != DBNull.Value)
-                     oProductPhoto.PhotoImageData = (byte[])drwItem["ImageData"];
+                     oPhoto.PhotoImageData = (byte[])drwItem["ImageData"];
 
-					 oProductPhotos.PhotoList.Add(oProductPhoto);
+					 oPhotos.PhotoList.Add(oPhoto);
 
 				 }// end -- foreach
-				 return oProductPhotos.PhotoList;
+				 return oPhotos.PhotoList;
 
 			 } // end --try
 			 catch(Exception ex)
 			 {
 				 // Record the error in the system error log.
 				 LogItem li = new LogItem();
-				 li.Create("Error: Photo.ReturnList(int). " + ex.Message, (int)oProductPhotos.ActionUserId, LogType.Errors);
+				 li.Create("Error: Photo.ReturnList(int). " + ex.Message, (int)oPhotos.ActionUserId, LogType.Errors);
 				 li = null;
 				 throw new System.ApplicationException("Error Returning Photo List.");
 			 }
@@ -186,8 +186,8 @@ namespace GardeTro.Classifieds
        {
           DalGardeTro oDB = new DalGardeTro();
           DataTable dtblResult = new DataTable();
-          Photo oProductPhotos = new Photo();
-          oProductPhotos.ActionUserId = intActionUserId;
+          Photo oPhotos = new Photo();
+          oPhotos.ActionUserId = intActionUserId;
 
           try //to return list
           {
@@ -197,30 +197,30 @@ namespace GardeTro.Classifieds
 
              foreach (DataRow drwItem in dtblResult.Rows)
              {
-                Photo oProductPhoto = new Photo();
+                Photo oPhoto = new Photo();
 
                 if (drwItem["ID"] != DBNull.Value)
-                   oProductPhoto.Id = (int)drwItem["ID"];
+                   oPhoto.Id = (int)drwItem["ID"];
                 if (drwItem["IDProperty"] != DBNull.Value)
-                   oProductPhoto.BoatId = (int)drwItem["IDProperty"];
+                   oPhoto.BoatId = (int)drwItem["IDProperty"];
                 if (drwItem["ImageUrl"] != DBNull.Value)
-                   oProductPhoto.PhotoImageUrl = (string)drwItem["ImageUrl"];
+                   oPhoto.PhotoImageUrl = (string)drwItem["ImageUrl"];
                 if (drwItem["AlternateText"] != DBNull.Value)
-                   oProductPhoto.PhotoAlternateText = (string)drwItem["AlternateText"];
+                   oPhoto.PhotoAlternateText = (string)drwItem["AlternateText"];
                 if (drwItem["ImageData"] != DBNull.Value)
-                   oProductPhoto.PhotoImageData = (byte[])drwItem["ImageData"];
+                   oPhoto.PhotoImageData = (byte[])drwItem["ImageData"];
 
-                oProductPhotos.PhotoList.Add(oProductPhoto);
+                oPhotos.PhotoList.Add(oPhoto);
 
              }// end -- foreach
-             return oProductPhotos.PhotoList;
+             return oPhotos.PhotoList;
 
           } // end --try
           catch (Exception ex)
           {
              // Record the error in the system error log.
              LogItem li = new LogItem();
-             li.Create("Error: Photo.ReturnList(int). " + ex.Message, (int)oProductPhotos.ActionUserId, LogType.Errors);
+             li.Create("Error: Photo.ReturnList(int). " + ex.Message, (int)oPhotos.ActionUserId, LogType.Errors);
              li = null;
              throw new System.ApplicationException("Error Returning Photo List.");
           }
@@ -234,7 +234,7 @@ namespace GardeTro.Classifieds
 
        #region DELETE METHODS
 		 /*****************************************************************************
-		    Deletes a Product Photo from the DB and returns the Response object.
+		    Deletes a Photo from the DB and returns the Response object.
 		 */
 		 public Response Delete(int intPhotoId, int intActionUserID)
 		 {
@@ -255,13 +255,13 @@ namespace GardeTro.Classifieds
 			 {
 				 oDB = null;
 			 }
-		 }// end -- ProductPhotoDelete(int, int)
+		 }// end -- Delete(int, int)
        #endregion
 
 		 #region -- CREATE AND UPDATE METHODS --
 
 		 /*****************************************************************************
-		 Creates a New Product Photo to the DB and returns the Response object.
+		 Creates a New Photo to the DB and returns the Response object.
           */
 		 public Response Create()
 		 {
@@ -285,7 +285,7 @@ namespace GardeTro.Classifieds
 					
 					 return Response.Success;
 					}
-					else if(Actioneer == Actioneer.Application)//Create Product Photo
+					else if(Actioneer == Actioneer.Application)//Create Photo
 					{
 					 mResponse = oDB.PhotosCreate((int)this.BoatId, 
 													this.PhotoImageUrl,
@@ -321,7 +321,7 @@ namespace GardeTro.Classifieds
 		 }
 
 		 /*****************************************************************************
-		 Upates a Product Photo to the DB and returns the Response object.
+		 Updates a Photo to the DB and returns the Response object.
           */
 		 public Response Update()
 		 {
@@ -345,7 +345,7 @@ namespace GardeTro.Classifieds
 					
 					 return Response.Success;
 					}// end -- is service
-					else if(Actioneer == Actioneer.Application)//Update Product Photo
+					else if(Actioneer == Actioneer.Application)//Update Photo
 					{
 					 mResponse = oDB.PhotoUpdate((int)this.Id,
 													(int)this.BoatId,
