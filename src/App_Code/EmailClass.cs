@@ -31,7 +31,7 @@ public class Mail
         message = new MailMessage();
 
         strSMTPClient = ConfigurationManager.AppSettings["smtp"];
-        strFromAddress = ConfigurationManager.AppSettings["smtpEmail"];;
+        strFromAddress = ConfigurationManager.AppSettings["smtpEmail"];
 
         fromAddress = new MailAddress(strFromAddress,"Harbor Reservations");
 

@@ -81,8 +81,7 @@ namespace GardeTro.DAL.Connection
             {
                 if (VerifyConnection() == true)
                 {
-                    SqlDataReader sqlTable = mcmdSQL.ExecuteReader(CommandBehavior.CloseConnection);
-                    return sqlTable;
+                    return mcmdSQL.ExecuteReader(CommandBehavior.CloseConnection);
                 }
                 else
                 {
