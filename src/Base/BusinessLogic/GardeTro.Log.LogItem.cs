@@ -46,7 +46,7 @@ namespace GardeTro.Log
         #region Methods
         public Response Create(string strMessage, int intActionUserID, LogType LogType)
         {
-            GardeTro.DAL.DalSecurity dalGardeTro = new GardeTro.DAL.DalSecurity();
+            GardeTro.DAL.DalSecurity dalSecurity = new GardeTro.DAL.DalSecurity();
             try
             {
                 mstrMessage = strMessage;
@@ -54,7 +54,7 @@ namespace GardeTro.Log
                 mLogType = LogType;
                 mdteDateTime = DateTime.Now;
 
-                return dalGardeTro.CreateLog(mstrMessage, (int)ActionUserId, mLogType);
+                return dalSecurity.CreateLog(mstrMessage, (int)ActionUserId, mLogType);
             }
             catch (Exception ex)
             {
@@ -63,7 +63,7 @@ namespace GardeTro.Log
             }
             finally
             {
-                dalGardeTro = null;
+                dalSecurity = null;
             }
         }
 
@@ -91,14 +91,14 @@ namespace GardeTro.Log
 
         public Response Create(string strMessage, LogType LogType)
         {
-            GardeTro.DAL.DalSecurity dalGardeTro = new GardeTro.DAL.DalSecurity();
+            GardeTro.DAL.DalSecurity dalSecurity = new GardeTro.DAL.DalSecurity();
             try
             {
                 mstrMessage = strMessage;
                 mLogType = LogType;
                 mdteDateTime = DateTime.Now;
 
-                return dalGardeTro.CreateLog(mstrMessage, mLogType);
+                return dalSecurity.CreateLog(mstrMessage, mLogType);
             }
             catch (Exception ex)
             {
@@ -107,7 +107,7 @@ namespace GardeTro.Log
             }
             finally
             {
-                dalGardeTro = null;
+                dalSecurity = null;
             }
         }
         #endregion
