@@ -246,7 +246,7 @@ namespace GardeTro.Classifieds
 			 catch(Exception ex)//to catch how Delete method failed
 			 {
 				 LogItem li = new LogItem();
-				 li.Create("Error: Photo.Delete(int, int). " + ex.Message, (int)this.ActionUserId, LogType.Errors);
+				 li.Create("Error: Photo.Delete(int, int). " + ex.Message, intActionUserID, LogType.Errors);
 				 li = null;
 				 mstrResponseMessage += ex.Message;
 				 return Response.Failure;
@@ -276,7 +276,7 @@ namespace GardeTro.Classifieds
 					 mResponse = oDB.PhotosCreate((int)this.BoatId, 
 													this.PhotoImageUrl,
 												    this.PhotoAlternateText,
-												    (int)this.ActionUserId);
+												    Convert.ToInt32(this.ActionUserId));
 						if(mResponse == Response.Failure)
 						{
 							 mstrResponseMessage += "GardeTro.PhotosCreate(int, string, int) Failed. ";
@@ -290,7 +290,7 @@ namespace GardeTro.Classifieds
 					 mResponse = oDB.PhotosCreate((int)this.BoatId, 
 													this.PhotoImageUrl,
 												    this.PhotoAlternateText,
-												    (int)this.ActionUserId);
+												    Convert.ToInt32(this.ActionUserId));
 						if(mResponse == Response.Failure)
 						{
 							 mstrResponseMessage += "GardeTro.PhotosCreate(int, string, int) Failed. ";
@@ -306,7 +306,7 @@ namespace GardeTro.Classifieds
 				{
 					// Record the error in the system error log.
 					LogItem li = new LogItem();
-					li.Create("Error: Photo.Create(). " + ex.Message, (int)this.ActionUserId, LogType.Errors);
+					li.Create("Error: Photo.Create(). " + ex.Message, Convert.ToInt32(this.ActionUserId), LogType.Errors);
 					li = null;
 					mstrResponseMessage += ex.Message;
 				   return Response.Failure;

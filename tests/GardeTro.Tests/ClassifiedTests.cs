@@ -54,9 +54,19 @@ namespace GardeTro.Tests
         }
 
         [Fact]
+        public void ServiceCreatesAMakeWithoutAnActionUser()
+        {
+            Make make = new Make { Description = Db.Unique("Viking"), Actioneer = Actioneer.Service };
+
+            Assert.Equal(Response.Success, make.Create());
+            Assert.Contains(Make.ReturnList(1), m => m.Description == make.Description);
+        }
+
+        [Fact]
         public void CreateWithoutDescriptionIsInsufficientData()
         {
             Assert.Equal(Response.InsufficientData, new Make { Description = null, ActionUserId = 1, Actioneer = Actioneer.Application }.Create());
+            Assert.Equal(Response.InsufficientData, new Make { ActionUserId = 1, Actioneer = Actioneer.Application }.Create());
         }
     }
 
@@ -105,6 +115,12 @@ namespace GardeTro.Tests
 
             Assert.Equal(Response.Failure, new BoatType().DeleteCheck((int)boat.TypeId, 1));
         }
+
+        [Fact]
+        public void CreateWithoutDescriptionIsInsufficientData()
+        {
+            Assert.Equal(Response.InsufficientData, new BoatType { ActionUserId = 1, Actioneer = Actioneer.Application }.Create());
+        }
     }
 
     [Collection("Boats")]
@@ -115,9 +131,9 @@ namespace GardeTro.Tests
             return new Photo { PhotoImageUrl = strAlternateText + ".jpg", PhotoAlternateText = strAlternateText, PhotoImageData = Guid.NewGuid().ToByteArray() };
         }
 
-        internal static Classified NewClassified(int intMakeId, string strPrice, string strLength, params Photo[] photos)
+        internal static Classified Boat(int intMakeId, string strPrice, string strLength, params Photo[] photos)
         {
-            Classified classified = new Classified
+            return new Classified
             {
                 TypeId = BoatTypeTests.NewBoatType().Id, MakeId = intMakeId, Year = "2004", Length = strLength, BeamFt = "12", BeamIn = "6",
                 Price = strPrice, BoatDescription = "Twin diesels", ContactFirstName = Db.Unique("Pedro"), ContactLastName = "Colon",
@@ -125,6 +141,11 @@ namespace GardeTro.Tests
                 Email = "pedro@example.com", OtherType = "", ActionUserId = 1, Actioneer = Actioneer.Application,
                 PhotoList = photos.Length > 0 ? new List<Photo>(photos) : new List<Photo> { NewPhoto("bow") }
             };
+        }
+
+        internal static Classified NewClassified(int intMakeId, string strPrice, string strLength, params Photo[] photos)
+        {
+            Classified classified = Boat(intMakeId, strPrice, strLength, photos);
             Assert.Equal(Response.Success, classified.Create());
             classified.Id = (int)new Classified().ReturnSearch(1, null, classified.ContactFirstName).Rows[0]["ID"];
             return classified;
@@ -150,6 +171,30 @@ namespace GardeTro.Tests
             Assert.Equal(new[] { "bow", "stern" }, read.PhotoList.Select(p => p.PhotoAlternateText));
             Assert.Equal(created.PhotoList[1].PhotoImageData, read.PhotoList[1].PhotoImageData);
             Assert.All(read.PhotoList, p => Assert.Equal(created.Id, p.BoatId));
+        }
+
+        [Fact]
+        public void ServiceCreatesAClassifiedWithoutAnActionUser()
+        {
+            Classified classified = Boat((int)MakeTests.NewMake().Id, "5000", "16");
+            classified.ActionUserId = null;
+            classified.Actioneer = Actioneer.Service;
+
+            Assert.Equal(Response.Success, classified.Create());
+        }
+
+        [Fact]
+        public void ReadOfABoatWithoutPhotosLogsAsTheReadingUser()
+        {
+            Classified classified = Boat((int)MakeTests.NewMake().Id, "5000", "16");
+            classified.PhotoList = new List<Photo>();
+            Assert.Equal(Response.Success, classified.Create());
+            int intId = (int)classified.ReturnSearch(1, null, classified.ContactFirstName).Rows[0]["ID"];
+            int intReader = new Random().Next(1000000, int.MaxValue);
+
+            Assert.Equal(Response.Failure, new Classified().Read(intId, intReader));
+            Assert.Equal(1, Db.Query("SELECT fldId FROM tblLogs WHERE fldMessage LIKE 'Error: Photo.ReturnList%' AND fldActionUserId = " + intReader).Rows.Count);
+            Assert.Equal(Response.Success, classified.Delete(intId, 1));
         }
 
         [Fact]
@@ -264,6 +309,16 @@ namespace GardeTro.Tests
 
             Assert.Equal(Response.Success, read.Delete((int)created.Id, 1));
             Assert.Equal(Response.Failure, new Photo().Read((int)created.Id, 1));
+        }
+
+        [Fact]
+        public void PhotoIsCreatedWithoutAnActionUser()
+        {
+            Classified boat = ClassifiedTests.NewClassified((int)MakeTests.NewMake().Id, "5000", "16");
+            Photo photo = new Photo { BoatId = boat.Id, PhotoImageUrl = "deck.jpg", PhotoAlternateText = Db.Unique("deck"), Actioneer = Actioneer.Application };
+
+            Assert.Equal(Response.Success, photo.Create());
+            Assert.Contains(new Photo().ClassifiedReturnList(1, (int)boat.Id), p => p.PhotoAlternateText == photo.PhotoAlternateText);
         }
 
         [Fact]

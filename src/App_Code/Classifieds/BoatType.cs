@@ -340,7 +340,7 @@ namespace GardeTro.Classifieds
 					switch (Actioneer)
 					{
 						case Actioneer.Service:
-							if(Description == null)
+							if(string.IsNullOrEmpty(Description))
 							{
 								mstrResponseMessage += "Failed to set one or more of the following Properties: ";
 								mstrResponseMessage += "Description. ";
@@ -352,7 +352,7 @@ namespace GardeTro.Classifieds
 								return Response.Success;
 							}
 						case Actioneer.Application:
-							if(Description == null)
+							if(string.IsNullOrEmpty(Description))
 							{
 								mstrResponseMessage += "Failed to set one or more of the following Properties: ";
 								mstrResponseMessage += "Description. ";
@@ -370,7 +370,7 @@ namespace GardeTro.Classifieds
 					switch (Actioneer)
 					{
 						case Actioneer.Service:
-							if(Id == null || Description == null)
+							if(Id == null || string.IsNullOrEmpty(Description))
 							{
 								mstrResponseMessage += "Failed to set one or more of the following Properties: ";
 								mstrResponseMessage += "Id, Description. ";
@@ -382,7 +382,7 @@ namespace GardeTro.Classifieds
 								return Response.Success;
 							}
 						case Actioneer.Application:
-							if(!Id.HasValue || Description == null)
+							if(!Id.HasValue || string.IsNullOrEmpty(Description))
 							{
 								mstrResponseMessage += "Failed to set one or more of the following Properties: ";
 								mstrResponseMessage += "Id, Description. ";

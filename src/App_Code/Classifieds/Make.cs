@@ -236,7 +236,7 @@ namespace GardeTro.Classifieds
                 LogItem objLogItemError = new LogItem();
                 objLogItemError.Create("Error: Make.Delete(int, int). " +
                     ex.Message,
-                    this.ActionUserId.Value, LogType.Errors);
+                    intActionUserID, LogType.Errors);
                 objLogItemError = null;
                 mstrResponseMessage += ex.Message;
                 return GardeTro.Common.Response.Failure;
@@ -264,7 +264,7 @@ namespace GardeTro.Classifieds
                 LogItem objLogItemError = new LogItem();
                 objLogItemError.Create("Error: Make.DeleteCheck(int, int). " +
                     ex.Message,
-                    this.ActionUserId.Value, LogType.Errors);
+                    intActionUserID, LogType.Errors);
                 objLogItemError = null;
                 mstrResponseMessage += ex.Message;
                 return GardeTro.Common.Response.Failure;
@@ -290,7 +290,7 @@ namespace GardeTro.Classifieds
                 {
                     if (this.Actioneer == Common.Actioneer.Service)
                     {
-                        mResponse = Read(System.Convert.ToInt32(this.Id), (int)this.ActionUserId);
+                        mResponse = Read(System.Convert.ToInt32(this.Id), System.Convert.ToInt32(this.ActionUserId));
                         if (mResponse != Response.Failure)
                         {
                             mstrResponseMessage += "Make Already in Database. ";
@@ -331,7 +331,7 @@ namespace GardeTro.Classifieds
                     LogItem objLogItemError = new LogItem();
                     objLogItemError.Create("Error: Make.Create(). " +
                         ex.Message,
-                        this.ActionUserId.Value, LogType.Errors);
+                        System.Convert.ToInt32(this.ActionUserId), LogType.Errors);
                     objLogItemError = null;
                     mstrResponseMessage += ex.Message;
                     return GardeTro.Common.Response.Failure;
@@ -397,7 +397,7 @@ namespace GardeTro.Classifieds
                     LogItem objLogItemError = new LogItem();
                     objLogItemError.Create("Error: Make.Update(). " +
                         ex.Message,
-                        this.ActionUserId.Value, LogType.Errors);
+                        System.Convert.ToInt32(this.ActionUserId), LogType.Errors);
                     objLogItemError = null;
                     mstrResponseMessage += ex.Message;
                     return GardeTro.Common.Response.Failure;
@@ -425,7 +425,7 @@ namespace GardeTro.Classifieds
                     switch (this.Actioneer)
                     {
                         case GardeTro.Common.Actioneer.Service:
-                            if (this.Description == null)
+                            if (string.IsNullOrEmpty(this.Description))
                             {
                                 mstrResponseMessage += "Failed to set one or more of the following Properties: ";
                                 mstrResponseMessage += "Description. ";
@@ -436,7 +436,7 @@ namespace GardeTro.Classifieds
                                 return GardeTro.Common.Response.Success;
                             }
                         case GardeTro.Common.Actioneer.Application:
-                            if (this.Description == null)
+                            if (string.IsNullOrEmpty(this.Description))
                             {
                                 mstrResponseMessage += "Failed to set one or more of the following Properties: ";
                                 mstrResponseMessage += "Description. ";
@@ -453,7 +453,7 @@ namespace GardeTro.Classifieds
                     switch (this.Actioneer)
                     {
                         case GardeTro.Common.Actioneer.Service:
-                            if (this.Id == null || this.Description == null)
+                            if (this.Id == null || string.IsNullOrEmpty(this.Description))
                             {
                                 mstrResponseMessage += "Failed to set one or more of the following Properties: ";
                                 mstrResponseMessage += "Id, Description. ";
@@ -464,7 +464,7 @@ namespace GardeTro.Classifieds
                                 return GardeTro.Common.Response.Success;
                             }
                         case GardeTro.Common.Actioneer.Application:
-                            if (this.Id == null || this.Description == null)
+                            if (this.Id == null || string.IsNullOrEmpty(this.Description))
                             {
                                 mstrResponseMessage += "Failed to set one or more of the following Properties: ";
                                 mstrResponseMessage += "Id, Description. ";

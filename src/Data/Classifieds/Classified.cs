@@ -252,7 +252,7 @@ namespace GardeTro.Classifieds
                     Id = (int)mdtblResponse.Rows[0]["ID"];
 
                     Photo rPhoto = new Photo();
-                    PhotoList = rPhoto.ClassifiedReturnList(1, Convert.ToInt32(Id));
+                    PhotoList = rPhoto.ClassifiedReturnList(intActionUserId, Convert.ToInt32(Id));
                 }
 
                 if (mdtblResponse.Rows[0]["ContactID"] != DBNull.Value) ContactID = Convert.ToInt32(mdtblResponse.Rows[0]["ContactID"]);
@@ -562,7 +562,7 @@ namespace GardeTro.Classifieds
             catch (Exception ex)
             {
                 LogItem log = new LogItem();
-                log.Create("Error: Classified.Delete(int, int). " + ex.Message, (int)ActionUserId, LogType.Errors);
+                log.Create("Error: Classified.Delete(int, int). " + ex.Message, intActionUserID, LogType.Errors);
                 log = null;
 
                 mstrResponseMessage = mstrResponseMessage + ex.Message;
@@ -588,7 +588,7 @@ namespace GardeTro.Classifieds
                     // Checks for an existing record prior to calling DAL
                     if (this.Actioneer == Actioneer.Service)
                     {
-                        mResponse = Read(Convert.ToInt32(this.Id), (int)this.ActionUserId);
+                        mResponse = Read(Convert.ToInt32(this.Id), Convert.ToInt32(this.ActionUserId));
 
                         if (mResponse != Response.Failure)
                         {
@@ -632,7 +632,7 @@ namespace GardeTro.Classifieds
                 catch (Exception ex)
                 {
                     LogItem log = new LogItem();
-                    log.Create("Error: Product.Create(). " + ex.Message, (int)ActionUserId, LogType.Errors);
+                    log.Create("Error: Product.Create(). " + ex.Message, Convert.ToInt32(ActionUserId), LogType.Errors);
                     log = null;
 
                     mstrResponseMessage = mstrResponseMessage + ex.Message;
