@@ -301,7 +301,7 @@ namespace GardeTro.News
 
             try
             {
-                this.mdtblResponse = oDal.EventsSearchByDate(1);
+                this.mdtblResponse = oDal.EventsSearchByDate(intActionUserID);
                 if (mdtblResponse.Rows.Count == 0)
                 {
                     return dtblResult;
@@ -400,7 +400,7 @@ namespace GardeTro.News
             {
                 if (Actioneer == Common.Actioneer.Service)
                 {
-                    mResponse = this.Read(Convert.ToInt32(this.Id), (int)ActionUserId);
+                    mResponse = this.Read(Convert.ToInt32(this.Id), Convert.ToInt32(ActionUserId));
                     if (mResponse != Response.Failure)
                     {
                         this.mstrResponseMessage += "Events Already in Database. ";
@@ -436,7 +436,7 @@ namespace GardeTro.News
             catch (Exception oEx)
             {
                 LogItem loItem = new LogItem();
-                loItem.Create("Error: Coop.Create(). " + oEx.Message, (int)this.ActionUserId, LogType.Errors);
+                loItem.Create("Error: Coop.Create(). " + oEx.Message, Convert.ToInt32(this.ActionUserId), LogType.Errors);
                 loItem = null;
 
                 this.mstrResponseMessage += oEx.Message;
@@ -482,7 +482,7 @@ namespace GardeTro.News
             catch (Exception oEx)
             {
                 LogItem loItem = new LogItem();
-                loItem.Create("Error: Events.Update(). " + oEx.Message, (int)this.ActionUserId, LogType.Errors);
+                loItem.Create("Error: Events.Update(). " + oEx.Message, Convert.ToInt32(this.ActionUserId), LogType.Errors);
                 loItem = null;
 
                 this.mstrResponseMessage += oEx.Message;
@@ -502,7 +502,7 @@ namespace GardeTro.News
                     switch (Actioneer)
                     {
                         case Common.Actioneer.Service:
-                            if (this.Title != null && this.Location != null && this.BeginDate != null && this.BeginTime != null && this.EndDate != null && this.EndTime != null && this.MoreInfo != null && this.Content != null)
+                            if (!String.IsNullOrEmpty(this.Title) && !String.IsNullOrEmpty(this.Location) && this.BeginDate != DateTime.MinValue && this.BeginTime != null && this.EndDate != DateTime.MinValue && this.EndTime != null && this.MoreInfo != null && !String.IsNullOrEmpty(this.Content))
                             {
                                 return Response.Success;
                             }
@@ -513,7 +513,7 @@ namespace GardeTro.News
                                 return Response.Failure;
                             }
                         case Common.Actioneer.Application:
-                            if (this.Title != null && this.Location != null && this.BeginDate != null && this.BeginTime != null && this.EndDate != null && this.EndTime != null && this.MoreInfo != null && this.Content != null)
+                            if (!String.IsNullOrEmpty(this.Title) && !String.IsNullOrEmpty(this.Location) && this.BeginDate != DateTime.MinValue && this.BeginTime != null && this.EndDate != DateTime.MinValue && this.EndTime != null && this.MoreInfo != null && !String.IsNullOrEmpty(this.Content))
                             {
                                 return Response.Success;
                             }
@@ -530,7 +530,7 @@ namespace GardeTro.News
                     switch (this.Actioneer)
                     {
                         case Common.Actioneer.Service:
-                            if (this.Id != null && this.Title != null && this.Location != null && this.BeginDate != null && this.BeginTime !=null && this.EndDate != null && this.EndTime != null && this.MoreInfo != null && this.Content != null)
+                            if (this.Id != null && !String.IsNullOrEmpty(this.Title) && !String.IsNullOrEmpty(this.Location) && this.BeginDate != DateTime.MinValue && this.BeginTime !=null && this.EndDate != DateTime.MinValue && this.EndTime != null && this.MoreInfo != null && !String.IsNullOrEmpty(this.Content))
                             {
                                 return Response.Success;
                             }
@@ -541,7 +541,7 @@ namespace GardeTro.News
                                 return Response.Failure;
                             }
                         case Common.Actioneer.Application:
-                            if (this.Id != null && this.Title != null && this.Location != null && this.BeginDate != null && this.BeginTime != null && this.EndDate != null && this.EndTime != null && this.MoreInfo != null && this.Content != null)
+                            if (this.Id != null && !String.IsNullOrEmpty(this.Title) && !String.IsNullOrEmpty(this.Location) && this.BeginDate != DateTime.MinValue && this.BeginTime != null && this.EndDate != DateTime.MinValue && this.EndTime != null && this.MoreInfo != null && !String.IsNullOrEmpty(this.Content))
                             {
                                 return Response.Success;
                             }

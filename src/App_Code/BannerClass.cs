@@ -283,6 +283,9 @@ namespace GardeTro.Banners
 
 				catch(Exception ex)//to catch how Create method failed
 				{
+				 LogItem li = new LogItem();
+				 li.Create("Error: Banner.Create(Banner). " + ex.Message, LogType.Errors);
+				 li = null;
 				 mstrResponseMessage += ex.Message;
 				 return Response.Failure;
 				}

@@ -354,7 +354,7 @@ namespace GardeTro.News
 
             try
             {
-                mdtblResponse = dalGardeTro.NewsReturnList(1);
+                mdtblResponse = dalGardeTro.NewsReturnList(intActionUserID);
                 if (mdtblResponse.Rows.Count == 0)
                 {
                     return dtblFilteredResponse;
@@ -434,7 +434,7 @@ namespace GardeTro.News
 
             try
             {
-                mdtblResponse = dalGardeTro.NewsSearchByDate(intNewsID, 1);
+                mdtblResponse = dalGardeTro.NewsSearchByDate(intNewsID, intActionUserID);
                 if (mdtblResponse.Rows.Count == 0)
                 {
                     return dtblFilteredResponse;
@@ -543,7 +543,7 @@ namespace GardeTro.News
                 if (Actioneer == Actioneer.Service)
                 {
                     // checks whether the news is already in the database
-                    mResponse = this.Read(Convert.ToInt32(Id), (int)ActionUserId);
+                    mResponse = this.Read(Convert.ToInt32(Id), Convert.ToInt32(ActionUserId));
                     if (mResponse != 0)
                     {
                         mstrResponseMessage += "News Already in Database. ";
@@ -584,7 +584,7 @@ namespace GardeTro.News
 
                 // Log any errors that occurred
                 LogItem log = new LogItem();
-                log.Create("Error: Coop.Create(). " + error.Message, (int)ActionUserId, LogType.Errors);
+                log.Create("Error: Coop.Create(). " + error.Message, Convert.ToInt32(ActionUserId), LogType.Errors);
                 log = null;
 
                 mstrResponseMessage += error.Message;
@@ -634,7 +634,7 @@ namespace GardeTro.News
 
                 // Log any errors that occurred
                 LogItem log = new LogItem();
-                log.Create("Error: News.Update(). " + error.Message, (int)ActionUserId, LogType.Errors);
+                log.Create("Error: News.Update(). " + error.Message, Convert.ToInt32(ActionUserId), LogType.Errors);
                 log = null;
 
                 mstrResponseMessage += error.Message;
@@ -654,7 +654,7 @@ namespace GardeTro.News
                    switch (Actioneer)
                    {
                        case Actioneer.Service:
-                           if (Title != null & Author != null & Date != null & Time != null & Content != null)
+                           if (!string.IsNullOrEmpty(Title) & !string.IsNullOrEmpty(Author) & Date != default(DateTime) & Time != null & !string.IsNullOrEmpty(Content))
                                return Response.Success;
                            else
                            {
@@ -663,7 +663,7 @@ namespace GardeTro.News
                                return Response.Failure;
                            }
                        case Actioneer.Application:
-                           if (Title != null & Author != null & Date != null & Time != null & Content != null)
+                           if (!string.IsNullOrEmpty(Title) & !string.IsNullOrEmpty(Author) & Date != default(DateTime) & Time != null & !string.IsNullOrEmpty(Content))
                                return Response.Success;
                            else
                            {
@@ -679,7 +679,7 @@ namespace GardeTro.News
                    switch (Actioneer)
                    {
                        case Actioneer.Service:
-                           if (Id != null & Title != null & Author != null & Date != null & Time != null & Content != null)
+                           if (Id != null & !string.IsNullOrEmpty(Title) & !string.IsNullOrEmpty(Author) & Date != default(DateTime) & Time != null & !string.IsNullOrEmpty(Content))
                                return Response.Success;
                            else
                            {
@@ -688,7 +688,7 @@ namespace GardeTro.News
                                return Response.Failure;
                            }
                        case Actioneer.Application:
-                           if (Id != null & Title != null & Author != null & Date != null & Time != null & Content != null)
+                           if (Id != null & !string.IsNullOrEmpty(Title) & !string.IsNullOrEmpty(Author) & Date != default(DateTime) & Time != null & !string.IsNullOrEmpty(Content))
                                return Response.Success;
                            else
                            {

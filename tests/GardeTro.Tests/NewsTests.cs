@@ -57,6 +57,24 @@ namespace GardeTro.Tests
 
             Assert.Equal(Response.Success, latest.Delete((int)latest.Id, 1));
         }
+
+        [Fact]
+        public void ServiceCreatesANewsWithoutAnActionUser()
+        {
+            NewsItem news = new NewsItem { Title = Db.Unique("Haul out"), Author = "Yard", Date = new DateTime(2026, 4, 2), Time = new DateTime(1900, 1, 1, 8, 0, 0), Content = "Lift open", Actioneer = Actioneer.Service };
+
+            Assert.Equal(Response.Success, news.Create());
+            Assert.Contains(NewsItem.ReturnList(1), n => n.Title == news.Title);
+        }
+
+        [Fact]
+        public void ValidateRefusesANewsWhoseFieldsWereNeverSetAndUpdateOfAnUnsavedNewsFails()
+        {
+            NewsItem news = new NewsItem { Actioneer = Actioneer.Application };
+
+            Assert.Equal(Response.Failure, news.Validate(Validations.Create));
+            Assert.Equal(Response.Failure, news.Update());
+        }
     }
 
     public class EventTests
@@ -110,6 +128,28 @@ namespace GardeTro.Tests
             Assert.DoesNotContain(dated.Rows.Cast<DataRow>(), r => (int)r["ID"] == past.Id);
 
             Assert.Equal(Response.Success, latest.Delete((int)latest.Id, 1));
+        }
+
+        [Fact]
+        public void ServiceCreatesAnEventWithoutAnActionUser()
+        {
+            EventItem item = new EventItem
+            {
+                Title = Db.Unique("Swap meet"), Location = "Dock B", BeginDate = new DateTime(2026, 6, 6), BeginTime = new DateTime(1900, 1, 1, 9, 0, 0),
+                EndDate = new DateTime(2026, 6, 6), EndTime = new DateTime(1900, 1, 1, 13, 0, 0), MoreInfo = "", Content = "Gear for sale", Actioneer = Actioneer.Service
+            };
+
+            Assert.Equal(Response.Success, item.Create());
+            Assert.Contains(EventItem.ReturnList(1), e => e.Title == item.Title);
+        }
+
+        [Fact]
+        public void ValidateRefusesAnEventWhoseFieldsWereNeverSetAndUpdateOfAnUnsavedEventFails()
+        {
+            EventItem item = new EventItem { Actioneer = Actioneer.Application };
+
+            Assert.Equal(Response.Failure, item.Validate(Validations.Create));
+            Assert.Equal(Response.Failure, item.Update());
         }
     }
 }

@@ -45,11 +45,21 @@ namespace GardeTro.Tests
         }
 
         [Fact]
+        public void ServiceCreatesACategoryWithoutAnActionUser()
+        {
+            Category category = new Category { Description = Db.Unique("Fuel"), Actioneer = Actioneer.Service };
+
+            Assert.Equal(Response.Success, category.Create());
+            Assert.Contains(Category.ReturnList(1), c => c.Description == category.Description);
+        }
+
+        [Fact]
         public void CreateWithoutDescriptionIsInsufficientData()
         {
             Category category = new Category { Description = null, ActionUserId = 1, Actioneer = Actioneer.Application };
 
             Assert.Equal(Response.InsufficientData, category.Create());
+            Assert.Equal(Response.InsufficientData, new Category { ActionUserId = 1, Actioneer = Actioneer.Application }.Create());
         }
     }
 
@@ -103,6 +113,15 @@ namespace GardeTro.Tests
             Assert.Equal(new[] { (int)service.Id }, byCategory.Rows.Cast<DataRow>().Select(r => (int)r["ID"]));
             Assert.Contains(all.Rows.Cast<DataRow>(), r => (int)r["ID"] == other.Id);
             Assert.Contains(all.Rows.Cast<DataRow>(), r => (int)r["ID"] == service.Id);
+        }
+
+        [Fact]
+        public void CreateWithoutACategoryOrAnActionUserIsFailure()
+        {
+            Service service = new Service { CompanyName = Db.Unique("Marina"), Actioneer = Actioneer.Application };
+
+            Assert.Equal(Response.Failure, service.Create());
+            Assert.DoesNotContain(Service.ReturnList(1), s => s.CompanyName == service.CompanyName);
         }
 
         [Fact]

@@ -402,7 +402,7 @@ namespace GardeTro.Services
 
             try
             {
-                mdtblResponse = objDalGardeTro.ServiceByCategoryRead(intCategoryId, 1);
+                mdtblResponse = objDalGardeTro.ServiceByCategoryRead(intCategoryId, intActionUserID);
                 if (mdtblResponse.Rows.Count == 0)
                 {
                     return dtblServiceByCategory;
@@ -555,7 +555,7 @@ namespace GardeTro.Services
                 LogItem objLogItemError = new LogItem();
                 objLogItemError.Create("Error: Service.Delete(int, int). " +
                     ex.Message,
-                    this.ActionUserId.Value, LogType.Errors);
+                    intActionUserID, LogType.Errors);
                 objLogItemError = null;
                 mstrResponseMessage += ex.Message;
                 return GardeTro.Common.Response.Failure;
@@ -579,7 +579,7 @@ namespace GardeTro.Services
             {
                 if (this.Id.HasValue)
                 {
-                    mResponse = Read(System.Convert.ToInt32(this.Id), (int)this.ActionUserId);
+                    mResponse = Read(System.Convert.ToInt32(this.Id), System.Convert.ToInt32(this.ActionUserId));
                     if (mResponse != Response.Failure)
                     {
                         mstrResponseMessage += "Service Already in Database. ";
@@ -606,7 +606,7 @@ namespace GardeTro.Services
                 LogItem objLogItemError = new LogItem();
                 objLogItemError.Create("Error: Service.Create(). " +
                     ex.Message,
-                    this.ActionUserId.Value, LogType.Errors);
+                    System.Convert.ToInt32(this.ActionUserId), LogType.Errors);
                 objLogItemError = null;
                 mstrResponseMessage += ex.Message;
                 return GardeTro.Common.Response.Failure;
@@ -648,7 +648,7 @@ namespace GardeTro.Services
                 LogItem objLogItemError = new LogItem();
                 objLogItemError.Create("Error: Service.Update(). " +
                     ex.Message,
-                    this.ActionUserId.Value, LogType.Errors);
+                    System.Convert.ToInt32(this.ActionUserId), LogType.Errors);
                 objLogItemError = null;
                 mstrResponseMessage += ex.Message;
                 return GardeTro.Common.Response.Failure;

@@ -214,7 +214,7 @@ namespace GardeTro.Services
 				{
 					if (Actioneer == Actioneer.Service)
 					{
-						mResponse = Read(Convert.ToInt32(Id), (int)ActionUserId);
+						mResponse = Read(Convert.ToInt32(Id), Convert.ToInt32(ActionUserId));
 						if (mResponse == Response.Success)
 						{
 							mstrResponseMessage += "Category Already in Database. ";
@@ -247,7 +247,7 @@ namespace GardeTro.Services
 				catch (Exception Error)
 				{
 					LogItem logItem = new LogItem();
-					logItem.Create("Error: Category.Create(). " + Error.Message, (int)ActionUserId, LogType.Errors);
+					logItem.Create("Error: Category.Create(). " + Error.Message, Convert.ToInt32(ActionUserId), LogType.Errors);
 					logItem = null;
 
 					mstrResponseMessage += Error.Message;
@@ -297,7 +297,7 @@ namespace GardeTro.Services
 				catch(Exception Error)
 				{
 					LogItem logItem = new LogItem();
-					logItem.Create("Error: Category.Update(). " + Error.Message, (int)ActionUserId, LogType.Errors);
+					logItem.Create("Error: Category.Update(). " + Error.Message, Convert.ToInt32(ActionUserId), LogType.Errors);
 					logItem = null;
 
 					mstrResponseMessage += Error.Message;
@@ -317,7 +317,7 @@ namespace GardeTro.Services
 					switch (Actioneer)
 					{
 						case Actioneer.Service:
-							if (Description == null)
+							if (string.IsNullOrEmpty(Description))
 							{
 								mstrResponseMessage += "Failed to set one or more of the following Properties: ";
 								mstrResponseMessage += "Description. ";
@@ -327,7 +327,7 @@ namespace GardeTro.Services
 							return Response.Success;
 
 						case Actioneer.Application:
-							if (Description == null)
+							if (string.IsNullOrEmpty(Description))
 							{
 								mstrResponseMessage += "Failed to set one or more of the following Properties: ";
 								mstrResponseMessage += "Description. ";
@@ -343,7 +343,7 @@ namespace GardeTro.Services
 					switch (Actioneer)
 					{
 						case Actioneer.Service:
-							if ((Id == null) || (Description == null))
+							if ((Id == null) || string.IsNullOrEmpty(Description))
 							{
 								mstrResponseMessage += "Failed to set one or more of the following Properties: ";
 								mstrResponseMessage += "Id, Description. ";
@@ -353,7 +353,7 @@ namespace GardeTro.Services
 							return Response.Success;
 
 						case Actioneer.Application:
-							if ((Id == null) || (Description == null))
+							if ((Id == null) || string.IsNullOrEmpty(Description))
 							{
 								mstrResponseMessage += "Failed to set one or more of the following Properties: ";
 								mstrResponseMessage += "Id, Description. ";
