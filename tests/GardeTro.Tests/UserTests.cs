@@ -72,8 +72,11 @@ namespace GardeTro.Tests
         {
             User active = NewUser(), inactive = NewUser();
             Assert.Equal(Response.Success, inactive.Activation(ActivationType.Deactivate, (int)inactive.Id, 1));
+            Assert.Equal((int)ActionType.Updated, Db.Query("SELECT fldActionType FROM tblUsers WHERE fldId = " + inactive.Id).Rows[0][0]);
 
-            var list = new User().ReturnList(1);
+            User lister = new User();
+            lister.ReturnList(1);
+            var list = lister.ReturnList(1);
             Assert.Equal("Active", list.Single(u => u.Id == active.Id).Active);
             Assert.Equal("Inactive", list.Single(u => u.Id == inactive.Id).Active);
             DataTable found = new User().ReturnSearch(1, inactive.UserName.Substring(8));

@@ -51,7 +51,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.UserRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -89,7 +89,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.UserRead(string). " + ex.Message, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -152,7 +152,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.UserRead(string). " + ex.Message, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -176,7 +176,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.UserReadList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -208,7 +208,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.UserReturnSearch(int, string). " + ex.Message, intActionUserId, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -319,7 +319,7 @@ namespace GardeTro.DAL
                 msbSQLStatement.Append("UPDATE TBLUSERS SET FLDACTIVE='" + EscapeSql(strActive) + "', ");
                 msbSQLStatement.Append("FLDACTIONUSERID=" + intActionUserId.ToString() + ", ");
                 msbSQLStatement.Append("FLDACTIONDATE= '" + DateTime.Now.ToString("s") + "', ");
-                msbSQLStatement.Append("FLDACTIONTYPE= " + Convert.ToInt32(ActionType.Created) + " ");
+                msbSQLStatement.Append("FLDACTIONTYPE= " + Convert.ToInt32(ActionType.Updated) + " ");
                 msbSQLStatement.Append("WHERE FLDID=" + intUserId.ToString());
                 SqlStatements.Add(msbSQLStatement.ToString());
                 SqlStatements.Add(objLogItem.SqlCreate("User " + intUserId.ToString() + " Updated", intActionUserId, LogType.Application));
@@ -450,7 +450,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.PrivilegeRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -478,7 +478,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.PrivilegeReadAll(int). " + ex.Message, intActionUserId, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -633,7 +633,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.RoleRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -663,7 +663,7 @@ namespace GardeTro.DAL
                 LogItem objLogItem = new LogItem();
                 objLogItem.Create("Error: DalSecurity.RoleReadList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 objLogItem = null;
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {

@@ -481,6 +481,7 @@ namespace GardeTro.Security
         {
             DalSecurity dalSecurity = new DalSecurity();
             ActionUserId = intActionUserId;
+            Users = new List<User>();
 
             try
             {

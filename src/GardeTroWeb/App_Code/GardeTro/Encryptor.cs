@@ -229,7 +229,7 @@ namespace GardeTro.Security
             finally
             {
                 byteValue = null;
-                rsaCrypto = null;
+                rsaCrypto.Dispose();
             }
         }
 
