@@ -17,7 +17,7 @@ public class Mail
 		string strSMTPClient = string.Empty;
 		string strBody = string.Empty;
 
-      SmtpClient smtp;
+      SmtpClient smtp = null;
       MailAddress toAddress;
       MailMessage message = null;
       MailAddress fromAddress;
@@ -64,8 +64,8 @@ public class Mail
 		  strSMTPClient = null;
         toAddress = null;
         fromAddress = null;        
-     	message = null;
-     	smtp = null;
+     	message.Dispose();
+     	if (smtp != null) smtp.Dispose();
      	strSubject = null;        
      }
 
@@ -95,6 +95,11 @@ public class Mail
 		catch(SmtpException )
 		{
 			return false;
+		}
+		finally
+		{
+			Message.Dispose();
+			Smtp.Dispose();
 		}
 	}// end -- SendEmailByGmail
 }// end -- Mail

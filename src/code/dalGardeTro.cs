@@ -68,7 +68,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ServiceReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -120,7 +120,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ServiceRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -177,7 +177,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ServiceByCategoryRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -400,7 +400,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ServiceCategoriesReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -434,7 +434,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ServiceCategoriesRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -625,7 +625,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.MunicipalitiesRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -657,7 +657,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.MunicipalitiesReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -702,7 +702,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.MunicipalitiesRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -738,7 +738,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.NewsReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -770,7 +770,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.NewsReturnTop1(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -815,7 +815,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.NewsRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -866,7 +866,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.NewsSearchByDate(DateTime, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1045,7 +1045,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.EventReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1076,7 +1076,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.EventReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1123,7 +1123,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.EventRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1175,7 +1175,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.EventSearchByDate(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1365,7 +1365,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.NewsReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1407,7 +1407,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.BannersRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1450,7 +1450,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.BannersRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1730,7 +1730,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ClassifiedReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1827,7 +1827,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ClassifiedReturnList(int, string, string). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1887,7 +1887,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ClassifiedReturnList(int, string, string). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -1952,7 +1952,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ClassifiedRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -2043,11 +2043,12 @@ namespace GardeTro.DAL
                 dbSQL.FinalizeConnection();
 
 
-                if (PhotoList.Count > 0)
+                if (intLastBoatID != 0 && PhotoList.Count > 0)
                 {
                     foreach (GardeTro.Classifieds.Photo photoItem in PhotoList)
                     {
-                        PhotoDataUpload(intLastBoatID, photoItem);
+                        if (PhotoDataUpload(intLastBoatID, photoItem) == Response.Failure)
+                            return Response.Failure;
                     }
                 }
 
@@ -2131,11 +2132,12 @@ namespace GardeTro.DAL
                 dbSQL.FinalizeConnection();
 
 
-                if (PhotoList.Count > 0)
+                if (mblnResponse && PhotoList.Count > 0)
                 {
                     foreach (GardeTro.Classifieds.Photo photoItem in PhotoList)
                     {
-                        PhotoDataUpload(intBoatID, photoItem);
+                        if (PhotoDataUpload(intBoatID, photoItem) == Response.Failure)
+                            return Response.Failure;
                     }
                 }
 
@@ -2236,7 +2238,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.MakeReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -2276,7 +2278,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.MakeReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -2316,7 +2318,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.MakeRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -2518,7 +2520,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.BoatTypeReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -2558,7 +2560,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.BoatTypeRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -2759,7 +2761,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ProductsReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -2805,7 +2807,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ProductsRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -2999,7 +3001,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ProductBulletsReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -3034,9 +3036,13 @@ namespace GardeTro.DAL
 
                 return mdtblReturnTable;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return mdtblReturnTable;
+                LogItem log = new LogItem();
+                log.Create("Error: DalGardeTro.ProductBulletsReadList(int). " + ex.Message, LogType.Errors);
+                log = null;
+
+                return new DataTable();
             }
             finally
             {
@@ -3077,7 +3083,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.ProductBulletsRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -3112,7 +3118,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.PhotosReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -3150,7 +3156,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.PhotosReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -3192,7 +3198,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.PhotosRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -3412,7 +3418,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.BulletinReturnList(int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {
@@ -3455,7 +3461,7 @@ namespace GardeTro.DAL
                 log.Create("Error: DalGardeTro.BulletinRead(int, int). " + ex.Message, intActionUserId, LogType.Errors);
                 log = null;
 
-                return mdtblReturnTable;
+                return new DataTable();
             }
             finally
             {

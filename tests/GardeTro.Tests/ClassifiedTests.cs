@@ -184,6 +184,17 @@ namespace GardeTro.Tests
         }
 
         [Fact]
+        public void CreateWithAPhotoThatIsNotStoredIsFailure()
+        {
+            Photo longName = NewPhoto("bow");
+            longName.PhotoImageUrl = new string('u', 252) + ".jpg";
+            Classified classified = Boat((int)MakeTests.NewMake().Id, "5000", "16", longName);
+
+            Assert.Equal(Response.Failure, classified.Create());
+            Assert.Equal(Response.Success, classified.Delete((int)classified.ReturnSearch(1, null, classified.ContactFirstName).Rows[0]["ID"], 1));
+        }
+
+        [Fact]
         public void ReadOfABoatWithoutPhotosLogsAsTheReadingUser()
         {
             Classified classified = Boat((int)MakeTests.NewMake().Id, "5000", "16");
@@ -259,6 +270,23 @@ namespace GardeTro.Tests
             Assert.Equal("4500", updated.Price);
             Assert.Equal("Mayaguez", updated.City);
             Assert.Equal(new[] { "new" }, updated.PhotoList.Select(p => p.PhotoAlternateText));
+        }
+
+        [Fact]
+        public void UpdateThatTheDatabaseRefusesKeepsTheOldPhotos()
+        {
+            Classified boat = NewClassified((int)MakeTests.NewMake().Id, "5000", "16", NewPhoto("old"));
+            Classified read = new Classified();
+            Assert.Equal(Response.Success, read.Read((int)boat.Id, 1));
+
+            read.ContactFirstName = new string('p', 51);
+            read.Actioneer = Actioneer.Application;
+            read.PhotoList = new List<Photo> { NewPhoto("new") };
+            Assert.Equal(Response.Failure, read.Update());
+
+            Classified kept = new Classified();
+            Assert.Equal(Response.Success, kept.Read((int)boat.Id, 1));
+            Assert.Equal(new[] { "old" }, kept.PhotoList.Select(p => p.PhotoAlternateText));
         }
 
         [Fact]
